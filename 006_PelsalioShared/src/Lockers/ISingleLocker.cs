@@ -1,0 +1,9 @@
+using System;
+
+namespace Pelsalio.Shared.Lockers
+{
+    public interface ISingleLocker
+    {
+        IDisposable Lock();
+    }
+}
