@@ -24,6 +24,10 @@ namespace CryptographyInterface
         /// parsing or printing.
         /// </summary>
         WorkSEDWithFSFR = 4,
-        WorkSEDWithClient = 4
+        WorkSEDWithClient = 4,
+        Customer = CryptoPro_OID_1_2_643_2_2_34_6,
+        CommuniCrypt = FSB_OID_1_2_643_100_111,
+        ViPNet = FSB_OID_1_2_643_100_112,
+        FSTEK = CryptoPro_OID_1_2_643_2_2_34_2
     }
 }

@@ -261,8 +261,8 @@ namespace CryptographyStandart
                 try
                 {
                     store.Open(OpenFlags.ReadOnly);
-                    // The collection is read before Close runs in finally.
-                    return store.Certificates;
+                    // The collection is copied before Close runs in finally: under Mono Close empties it.
+                    return new X509Certificate2Collection(store.Certificates);
                 }
                 finally
                 {
