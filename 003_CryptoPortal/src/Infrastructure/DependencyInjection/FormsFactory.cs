@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using CryptoPortal.WindowsForms.Forms;
 using DevExpress.XtraEditors;
 using Microsoft.Extensions.DependencyInjection;
 
