@@ -36,7 +36,7 @@ namespace CryptoPortal.Tasks
             processingJournal.AddJournalRow(
                 type,
                 "Исходящий",
-                message: message);
+                logRecDetail: message);
         }
 
         protected override async Task WorkAsync(IProcessingJournal processingJournal, OutcomeDocumentInfo element)

@@ -1,0 +1,10 @@
+namespace CryptoPortal.Enums
+{
+    public enum ProcessorState
+    {
+        Stopped,
+        Started,
+        Waiting,
+        Stopping
+    }
+}

@@ -1,0 +1,8 @@
+namespace CryptoPortal.Photon
+{
+    public enum IdentityProviderType
+    {
+        Roox,
+        Photon
+    }
+}
