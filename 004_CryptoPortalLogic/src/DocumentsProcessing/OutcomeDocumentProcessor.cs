@@ -6,6 +6,7 @@ using CryptoPortal.Logic.Constants;
 using CryptoPortal.Logic.DocumentJobsProcessing;
 using CryptoPortal.Logic.EdtArchiveBuilder;
 using CryptoPortal.Logic.Enums;
+using CryptoPortal.Logic.Exceptions;
 using CryptoPortal.Logic.Extensions.Sed2;
 using CryptoPortal.Logic.Helpers;
 using CryptoPortal.Logic.Metrics;
@@ -102,7 +103,8 @@ namespace CryptoPortal.Logic.DocumentsProcessing
                 var fileNameCheckingErrors = _documentFilesManager.ValidateOutcomeDocumentFileName(originalFileName);
                 if (fileNameCheckingErrors.Length > 0)
                 {
-                    throw new Exception("Невозможно отправить документ: " + string.Join(Environment.NewLine, fileNameCheckingErrors));
+                    throw new Exception("Невозможно отправить документ: " + string.Join(Environment.NewLine, fileNameCheckingErrors),
+                        new InvalidFileNameException(string.Join(Environment.NewLine, fileNameCheckingErrors)));
                 }
 
                 // Built before the rename, so a factory failure leaves the file under its original

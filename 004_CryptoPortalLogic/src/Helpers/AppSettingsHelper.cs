@@ -74,6 +74,14 @@ public static class AppSettingsHelper
         return GetIntAppSetting("UnreadDocumentsPagesPerBatch");
     }
 
+    /// <summary>
+    ///     Разрешена ли работа с предварительными документами
+    /// </summary>
+    public static bool GetPreliminaryDocumentsEnabled()
+    {
+        return GetTypedAppSetting(key: "PreliminaryDocumentsEnabled", convertFunc: bool.Parse);
+    }
+
     public static void UpdateDeclineInfo(DeclineDto decline)
     {
         // Opens the running executable's own config file, so the process needs write access to it.

@@ -4,6 +4,7 @@ using CryptoPortal.Logic.Helpers;
 using CryptoPortal.Logic.Models;
 using CryptoPortal.Logic.Models.Sed2;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -150,6 +151,22 @@ namespace CryptoPortal.Logic.Services
                 File.Move(documentInfo.ActualFullPath, fileInfo.FullName);
             }
             return fileInfo.FullName;
+        }
+
+        /// <summary>
+        /// Проверка имени исходящего файла: символы, которые FormatForXml заменяет, и длина,
+        /// больше которой FixLengthFileName обрезает имя.
+        /// </summary>
+        /// <returns>Список ошибок, пустой если имя допустимо</returns>
+        public string[] ValidateOutcomeDocumentFileName(string fileName)
+        {
+            var errors = new List<string>();
+            var invalidChars = fileName.Where(c => "\"<>|\\/:?*".IndexOf(c) >= 0 || char.IsControl(c)).Distinct().ToArray();
+            if (invalidChars.Length > 0)
+                errors.Add($"Имя файла '{fileName}' содержит недопустимые символы: {string.Join(" ", invalidChars)}");
+            if (fileName.Length > 230)
+                errors.Add($"Длина имени файла '{fileName}' больше 230 символов");
+            return errors.ToArray();
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using CryptoPortal.Logic.Enums;
 using CryptoPortal.Logic.Models.Sed2;
-using CryptoPortal.Logic.Models.Sed2.Live;
 using System;
 using System.IO;
 using System.Runtime.InteropServices;

@@ -1,5 +1,4 @@
 using CryptoPortal.Logic.Models.Sed2;
-using CryptoPortal.Logic.Models.Sed2.Live;
 using System.Collections.Generic;
 
 namespace CryptoPortal.Logic.Extensions.Sed2

@@ -1,0 +1,13 @@
+using System;
+
+namespace CryptoPortal.Logic.Exceptions
+{
+    /// <summary>
+    /// Недопустимое имя исходящего файла
+    /// </summary>
+    public class InvalidFileNameException : Exception
+    {
+        public InvalidFileNameException(string message) : base(message)
+        { }
+    }
+}

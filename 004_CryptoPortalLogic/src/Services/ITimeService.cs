@@ -1,0 +1,14 @@
+using System;
+
+namespace CryptoPortal.Logic.Services
+{
+    /// <summary>
+    /// Источник времени
+    /// </summary>
+    public interface ITimeService
+    {
+        long GetTimestamp();
+        DateTime GetUtcNow();
+        DateTime GetLocalNow();
+    }
+}
