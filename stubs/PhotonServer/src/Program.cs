@@ -376,19 +376,22 @@ namespace PhotonServer
             return documents.Select(d => DocumentDto(d, user)).ToList();
         }
 
+        /// <summary>A JSON field whatever the case of its name (the client library writes PascalCase).</summary>
+        private static JToken Field(JObject body, string name) => body.GetValue(name, StringComparison.OrdinalIgnoreCase);
+
         private static void UpdateDocument(Guid id, JObject body)
         {
             var documents = _store.Documents();
             var document = documents.First(d => d.Id == id);
-            if (body["isLoadedInExternalSystem"]?.Type == JTokenType.Boolean)
-                document.IsLoadedInExternalSystem = (bool)body["isLoadedInExternalSystem"];
-            var state = body["documentState"];
+            if (Field(body, "isLoadedInExternalSystem")?.Type == JTokenType.Boolean)
+                document.IsLoadedInExternalSystem = (bool)Field(body, "isLoadedInExternalSystem");
+            var state = Field(body, "documentState");
             if (state != null && state.Type != JTokenType.Null)
             {
                 if (!Enum.TryParse((string)state, true, out DocumentState newState) || !Enum.IsDefined(typeof(DocumentState), newState))
                     throw new ApiException(400, $"Неизвестное состояние документа: {state}");
                 document.State = newState;
-                document.Reason = (string)body["reason"];
+                document.Reason = (string)Field(body, "reason");
                 if (newState == DocumentState.Rejected)
                 {
                     var declines = _store.Load<DeclineRecord>("declines.json");
@@ -414,7 +417,7 @@ namespace PhotonServer
 
         private static Reply CreatePrintFormJob(JObject body, UserRecord user)
         {
-            var id = (string)body["documentId"];
+            var id = (string)Field(body, "documentId");
             if (!Guid.TryParse(id, out var documentId) || _store.Documents().All(d => d.Id != documentId))
                 throw new ApiException(422, $"Документ {id} не найден");
             var jobs = _store.Load<JobRecord>("print-form-jobs.json");
