@@ -81,31 +81,18 @@ namespace CryptoPortal.Logic.Models.PackageEd.MetaFile
 
     public class PACKAGE_EDParties_info
     {
-        public PACKAGE_EDParties_infoSender sender { get; set; }
-
         [XmlArray("recipients")]
         [XmlArrayItem("recipient")]
         public PACKAGE_EDParties_infoRecipient[] recipients { get; set; }
     }
 
-    public class PACKAGE_EDParties_infoSender
-    {
-        public PACKAGE_EDParty_edo party_edo { get; set; }
-        public PACKAGE_EDUser_edo user_edo { get; set; }
-
-        /// <summary>
-        /// Серийный номер сертификата подписи отправителя
-        /// </summary>
-        public string certificate_serial { get; set; }
-    }
-
     public class PACKAGE_EDParties_infoRecipient
     {
-        public PACKAGE_EDParty_edo party_edo { get; set; }
-        public PACKAGE_EDUser_edo user_edo { get; set; }
+        public PACKAGE_EDParties_infoRecipientParty_edo party_edo { get; set; }
+        public PACKAGE_EDParties_infoRecipientUser_edo user_edo { get; set; }
     }
 
-    public class PACKAGE_EDParty_edo
+    public class PACKAGE_EDParties_infoRecipientParty_edo
     {
         /// <summary>
         /// Код организации
@@ -113,7 +100,7 @@ namespace CryptoPortal.Logic.Models.PackageEd.MetaFile
         public string party_code { get; set; }
     }
 
-    public class PACKAGE_EDUser_edo
+    public class PACKAGE_EDParties_infoRecipientUser_edo
     {
         /// <summary>
         /// Код пользователя
