@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -78,7 +79,7 @@ namespace CryptoPortal
             var duplicate = Sed2Organizations
                 .SelectMany(x => x.GetAllClientInteractionEntitiesInCompany())
                 .Where(x => !ReferenceEquals(x, entity) && x.ClientType == entity.ClientType)
-                .Any(x => x.OrganizationInfo?.Code == organizationInfo.Code && (!isUser || x.UserInfo?.Code == user.Code));
+                .Any(x => IsSameCode(x.OrganizationInfo?.Code, organizationInfo.Code) && (!isUser || IsSameCode(x.UserInfo?.Code, user.Code)));
             if (duplicate)
                 return new CheckResult(false, isUser
                     ? $"Пользователь с кодом {user.Code} уже настроен в организации {organizationInfo.Name}."
@@ -86,5 +87,7 @@ namespace CryptoPortal
 
             return new CheckResult(true, null);
         }
+
+        private static bool IsSameCode(string code, string other) => string.Equals(code, other, StringComparison.OrdinalIgnoreCase);
     }
 }

@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Specialized;
+using System.Configuration;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading.Tasks;
+
+namespace Security.Tests.App
+{
+    /// <summary>
+    /// The stand-in server (stubs/PhotonServer) in its own process on a free 127.0.0.1 port, with a temp data folder
+    /// holding one user, and the app settings that point the program at it.
+    /// </summary>
+    public sealed class AppCoreServer : IDisposable
+    {
+        public const string Login = "ivanov", Password = "pa:ss", AltCode = "abcd12345678";
+
+        private readonly Process _process;
+
+        public AppCoreServer()
+        {
+            DataFolder = AppCoreTemp.Create();
+            File.WriteAllText(Path.Combine(DataFolder, "users.json"),
+                $"[{{\"id\":\"u1\",\"login\":\"{Login}\",\"password\":\"{Password}\",\"altCode\":\"{AltCode}\",\"fullName\":\"Иванов Иван Иванович\"}}]");
+
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+
+            // Token lifetime 20 s is below the client's 30 s margin, so every token request goes through a refresh.
+            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PhotonServer.exe");
+            _process = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" {port} \"{DataFolder}\" 20")
+            {
+                UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true
+            });
+            _process.ErrorDataReceived += (s, e) => { };
+            _process.BeginErrorReadLine();
+            var started = Task.Run(() => _process.StandardOutput.ReadLine());
+            if (!started.Wait(TimeSpan.FromSeconds(30)) || started.Result?.StartsWith("PhotonServer listening") != true)
+                throw new InvalidOperationException("PhotonServer did not start: " + (started.IsCompleted ? started.Result : "timeout"));
+            Task.Run(() => { while (_process.StandardOutput.ReadLine() != null) { } });
+
+            Url = $"http://127.0.0.1:{port}";
+            AppCoreSettings.Set("PhotonApi", Url);
+            AppCoreSettings.Set("RooxIdentityProvider", Url);
+            AppCoreSettings.Set("PhotonApiHttpClientTimeout", "30");
+        }
+
+        public string Url { get; }
+        public string DataFolder { get; }
+
+        public void Dispose()
+        {
+            try { _process.Kill(); } catch (InvalidOperationException) { }
+            _process.Dispose();
+        }
+    }
+
+    /// <summary>Test-time values for ConfigurationManager.AppSettings (the test host has no CryptoPortal.exe.config).</summary>
+    public static class AppCoreSettings
+    {
+        public static void Set(string key, string value)
+        {
+            var settings = ConfigurationManager.AppSettings;
+            lock (settings)
+            {
+                var readOnly = typeof(NameObjectCollectionBase).GetProperty("IsReadOnly", BindingFlags.Instance | BindingFlags.NonPublic);
+                readOnly.SetValue(settings, false);
+                settings[key] = value;
+            }
+        }
+    }
+
+    public static class AppCoreTemp
+    {
+        public static string Create()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "appcore-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+    }
+}
