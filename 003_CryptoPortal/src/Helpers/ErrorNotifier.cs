@@ -6,7 +6,7 @@ namespace CryptoPortal.Helpers
     /// <summary>
     /// Сообщения и вопросы обработки документов пользователю через MessageBox.
     /// </summary>
-    public sealed class MessageBoxErrorNotifier : IErrorNotifier
+    public sealed class ErrorNotifier : IErrorNotifier
     {
         public void Notify(string text, string caption, bool isErrorIcon)
         {
