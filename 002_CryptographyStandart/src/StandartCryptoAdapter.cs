@@ -501,7 +501,13 @@ namespace CryptographyStandart
 
         private static void Decrypt(EnvelopedCms envelopedCms)
         {
-            envelopedCms.Decrypt();
+            // The personal store's certificates are handed over: Mono's Decrypt() closes the store
+            // before reading them and so never finds the recipient.
+            var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadOnly);
+            var certificates = new X509Certificate2Collection(store.Certificates);
+            store.Close();
+            envelopedCms.Decrypt(certificates);
         }
 
         #region Nested type: ComputeSignatureDelegate
