@@ -305,6 +305,8 @@ namespace CryptoPortal
             SMTP_Password.Text = Global.SmtpPassword;
             teMailFrom.Text = Global.Config.MailFrom;
             teMailTo.Text = Global.Config.MailTo;
+            if (Global.Config.UnlockFields)
+                tePC_Login.Properties.Mask.MaskType = DevExpress.XtraEditors.Mask.MaskType.None;
         }
 
         /// <summary>
@@ -313,6 +315,9 @@ namespace CryptoPortal
         /// </summary>
         private void BtnCancelClick(object sender, EventArgs e)
         {
+            // btnCancel carries DialogResult.Cancel, which would close the dialog whatever is chosen below.
+            DialogResult = DialogResult.None;
+
             if (IsConfigFormChanged())
             {
                 var dialogResult = MessageBox.Show("Информация не сохранена. Сохранить?", "Запрос", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);

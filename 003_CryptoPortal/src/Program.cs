@@ -13,6 +13,7 @@ using CryptoPortal.Logic.Models.PackageEd;
 using CryptoPortal.Logic.NewDocumentsSearcher;
 using CryptoPortal.Logic.Services;
 using CryptoPortal.Photon;
+using CryptoPortal.Services;
 using Microsoft.Extensions.DependencyInjection;
 using Pelsalio;
 
@@ -30,7 +31,7 @@ namespace CryptoPortal
 
             Global.LoadAndInitGlobalConfig(Global.XmlConfigFullPath);
 
-            using (var serviceProvider = BuildServiceProvider())
+            using (var serviceProvider = new ServiceCollection().AddCryptoPortalServices().BuildServiceProvider())
             {
                 serviceProvider.GetRequiredService<NLogConfiguration>().SetMaxArchiveFiles(Global.Config.MaxArchiveLogFilesCount);
                 Application.Run(serviceProvider.GetRequiredService<frmMain>());
@@ -41,9 +42,9 @@ namespace CryptoPortal
         /// The program's container: the Add… extensions plus every service the forms, processors and
         /// pools take. Forms other than frmMain are made by IFormsFactory and need no registration.
         /// </summary>
-        public static ServiceProvider BuildServiceProvider()
+        public static IServiceCollection AddCryptoPortalServices(this IServiceCollection services)
         {
-            var services = new ServiceCollection()
+            services
                 .AddAuthorizationService()
                 .AddPhotonApiClients()
                 .AddIncomeDocumentTasksPool()
@@ -74,7 +75,7 @@ namespace CryptoPortal
             services.AddSingleton<CryptoPortalProcessors>();
             services.AddSingleton<frmMain>();
 
-            return services.BuildServiceProvider();
+            return services;
         }
     }
 }

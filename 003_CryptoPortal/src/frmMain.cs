@@ -43,8 +43,8 @@ namespace CryptoPortal
         private readonly object _uiLock = new object();
         private readonly object _dbLock = new object();
         private readonly object _xmlLogLock = new object();
-        private readonly string _dbPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CryptoPortal.db");
-        private readonly string _xmlLogPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CryptoPortalLog.xml");
+        private static string DbPath => Path.Combine(Global.DataDirectory, "PrintForms.sqlite");
+        private static string XmlLogPath => Path.Combine(Global.DataDirectory, "CryptoPortalLog.xml");
 
         private readonly DataTable _journal = CreateTable("Журнал", "Время", "Тип", "Направление", "Документ", "Участник", "Пользователь", "Файл", "Подробности");
         private readonly DataTable _docJournal = CreateTable("Документы", "Время", "Тип", "Направление", "Документ", "Участник", "Пользователь", "Файл", "Статус");
@@ -381,11 +381,11 @@ namespace CryptoPortal
             {
                 try
                 {
-                    var file = new FileInfo(_xmlLogPath);
+                    var file = new FileInfo(XmlLogPath);
                     if (file.Exists && file.Length > Global.Config.MaxLogFileSize * 1024L * 1024L)
-                        file.MoveTo(Path.ChangeExtension(_xmlLogPath, DateTime.Now.ToString("yyyyMMddHHmmss") + ".xml"));
+                        file.MoveTo(Path.ChangeExtension(XmlLogPath, DateTime.Now.ToString("yyyyMMddHHmmss") + ".xml"));
 
-                    using (var writer = XmlWriter.Create(new StreamWriter(_xmlLogPath, true, Encoding.UTF8),
+                    using (var writer = XmlWriter.Create(new StreamWriter(XmlLogPath, true, Encoding.UTF8),
                                new XmlWriterSettings { OmitXmlDeclaration = true, Indent = true, CloseOutput = true }))
                     {
                         LogRecordSerializer.Serialize(writer, record, new XmlSerializerNamespaces(new[] { XmlQualifiedName.Empty }));
@@ -394,7 +394,7 @@ namespace CryptoPortal
                 }
                 catch (Exception ex)
                 {
-                    _logger.WriteException("Ошибка записи в " + _xmlLogPath, ex);
+                    _logger.WriteException("Ошибка записи в " + XmlLogPath, ex);
                 }
             }
         }
@@ -435,14 +435,14 @@ namespace CryptoPortal
                 }
                 catch (Exception ex)
                 {
-                    _logger.WriteException("Ошибка записи журнала печатных форм в " + _dbPath, ex);
+                    _logger.WriteException("Ошибка записи журнала печатных форм в " + DbPath, ex);
                 }
             }
         }
 
         private SQLiteConnection OpenDb()
         {
-            var connection = new SQLiteConnection("Data Source=" + _dbPath);
+            var connection = new SQLiteConnection("Data Source=" + DbPath);
             connection.Open();
             using (var command = connection.CreateCommand())
             {
@@ -473,7 +473,7 @@ namespace CryptoPortal
                 }
                 catch (Exception ex)
                 {
-                    _logger.WriteException("Ошибка чтения журнала печатных форм из " + _dbPath, ex);
+                    _logger.WriteException("Ошибка чтения журнала печатных форм из " + DbPath, ex);
                 }
             }
         }
