@@ -65,14 +65,16 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>A one-line text editor: a TextBox inside, kept in step with Text/EditValue and Properties.</summary>
-    public class TextEdit : Control
+    public class TextEdit : Panel
     {
         internal readonly TextBox Box = new TextBox { Dock = DockStyle.Fill };
 
         public TextEdit() : this(new RepositoryItemTextEdit()) { }
 
-        internal TextEdit(RepositoryItemTextEdit properties)
+        internal TextEdit(RepositoryItemTextEdit properties, bool multiline = false)
         {
+            Box.Multiline = multiline;
+            Box.ScrollBars = multiline ? ScrollBars.Vertical : ScrollBars.None;
             Properties = properties;
             properties.Changed += ApplyProperties;
             Controls.Add(Box);
@@ -121,11 +123,7 @@ namespace DevExpress.XtraEditors
 
     public class MemoEdit : TextEdit
     {
-        public MemoEdit() : base(new RepositoryItemMemoEdit())
-        {
-            Box.Multiline = true;
-            Box.ScrollBars = ScrollBars.Vertical;
-        }
+        public MemoEdit() : base(new RepositoryItemMemoEdit(), true) { }
 
         public new RepositoryItemMemoEdit Properties => (RepositoryItemMemoEdit)base.Properties;
     }
@@ -307,7 +305,7 @@ namespace DevExpress.XtraEditors
         {
             if (InternalListBox == null)
             {
-                InternalListBox = new CheckedListBoxControl(Properties.Items);
+                InternalListBox = new CheckedListBoxControl(Properties.Items) { Font = Font };
                 InternalListBox.ItemCheck += (s, e) =>
                 {
                     Properties.Items[e.Index].CheckState = e.NewValue;

@@ -17,7 +17,8 @@ namespace DevExpress.XtraGrid
             AllowUserToDeleteRows = false;
             SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             MultiSelect = false;
-            AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells;
+            AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
+            BackgroundColor = System.Drawing.SystemColors.Window;
         }
 
         public BaseView MainView

@@ -28,11 +28,12 @@ namespace DevExpress.XtraLayout
 
     public class LayoutControl : ScrollableControl, ISupportInitialize, IStyleController
     {
-        private const int Indent = 10, Header = 22, Gap = 2;
+        private const int Indent = 12, Header = 22, Gap = 2;
         private readonly List<KeyValuePair<Rectangle, string>> frames = new List<KeyValuePair<Rectangle, string>>();
         private readonly Dictionary<LayoutControlItem, Label> captions = new Dictionary<LayoutControlItem, Label>();
         private LayoutControlGroup root;
         private bool arranging;
+        private int captionWidth;
 
         public LayoutControl()
         {
@@ -84,6 +85,8 @@ namespace DevExpress.XtraLayout
             arranging = true;
             SuspendLayout();
             frames.Clear();
+            captionWidth = root.AllItems().Where(i => i.IsShown && i.TextVisible && !string.IsNullOrEmpty(i.Text))
+                .Select(i => TextRenderer.MeasureText(i.Text, Font).Width).DefaultIfEmpty(0).Max();
             AutoScrollMinSize = new Size(0, ArrangeGroup(root, Indent, Indent, ClientSize.Width - 2 * Indent) + Indent);
             ResumeLayout(false);
             arranging = false;
@@ -136,16 +139,18 @@ namespace DevExpress.XtraLayout
             }
             if (!item.IsShown || item.Control == null)
                 return y;
+            if (caption != null)
+                caption.Enabled = item.Control.Enabled;
             var height = item.Size.Height > 0 ? item.Size.Height : item.Control.Height + 2 * Gap;
-            var captionWidth = 0;
+            var textWidth = 0;
             if (showCaption)
             {
-                captionWidth = (item.TextSize.Width > 0 ? item.TextSize.Width : TextRenderer.MeasureText(item.Text, Font).Width)
+                textWidth = (item.TextAlignMode == TextAlignModeItem.CustomSize ? item.TextSize.Width : captionWidth)
                     + item.TextToControlDistance;
-                caption.Bounds = new Rectangle(x + AutoScrollPosition.X, y + AutoScrollPosition.Y, captionWidth - item.TextToControlDistance, height);
+                caption.Bounds = new Rectangle(x + AutoScrollPosition.X, y + AutoScrollPosition.Y, textWidth - item.TextToControlDistance, height);
             }
-            item.Control.Bounds = new Rectangle(x + captionWidth + AutoScrollPosition.X, y + Gap + AutoScrollPosition.Y,
-                width - captionWidth, height - 2 * Gap);
+            item.Control.Bounds = new Rectangle(x + textWidth + AutoScrollPosition.X, y + Gap + AutoScrollPosition.Y,
+                width - textWidth, height - 2 * Gap);
             return y + height;
         }
     }
@@ -240,6 +245,9 @@ namespace DevExpress.XtraLayout
         }
 
         internal LayoutControl Owner { get; set; }
+
+        internal IEnumerable<LayoutControlItem> AllItems() =>
+            Items.SelectMany(i => i is LayoutControlGroup g ? g.AllItems() : new[] { (LayoutControlItem)i });
 
         internal override LayoutControl LayoutControl => Owner ?? base.LayoutControl;
 
