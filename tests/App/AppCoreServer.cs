@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Specialized;
 using System.Configuration;
 using System.Diagnostics;
 using System.IO;
@@ -60,17 +59,26 @@ namespace Security.Tests.App
         }
     }
 
-    /// <summary>Test-time values for ConfigurationManager.AppSettings (the test host has no CryptoPortal.exe.config).</summary>
+    /// <summary>
+    /// Test-time app settings: written into the test domain's config file, then re-read. Mono's RefreshSection does
+    /// not re-read a loaded file, so under Mono the cached configuration is dropped instead.
+    /// </summary>
     public static class AppCoreSettings
     {
+        private static readonly object Lock = new object();
+
         public static void Set(string key, string value)
         {
-            var settings = ConfigurationManager.AppSettings;
-            lock (settings)
+            lock (Lock)
             {
-                var readOnly = typeof(NameObjectCollectionBase).GetProperty("IsReadOnly", BindingFlags.Instance | BindingFlags.NonPublic);
-                readOnly.SetValue(settings, false);
-                settings[key] = value;
+                var map = new ExeConfigurationFileMap { ExeConfigFilename = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile };
+                var config = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None);
+                config.AppSettings.Settings.Remove(key);
+                config.AppSettings.Settings.Add(key, value);
+                config.Save(ConfigurationSaveMode.Modified);
+                ConfigurationManager.RefreshSection("appSettings");
+                var configSystem = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic)?.GetValue(null);
+                configSystem?.GetType().GetField("cfg", BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(configSystem, null);
             }
         }
     }
