@@ -63,6 +63,7 @@ namespace Security.Tests.Forms
                     error = ex;
                 }
             });
+            thread.IsBackground = true;
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             if (!thread.Join(TimeSpan.FromSeconds(60)))
