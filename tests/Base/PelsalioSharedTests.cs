@@ -1,3 +1,4 @@
+#pragma warning disable xUnit1031 // lockers must be released on the thread that took them
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
