@@ -29,6 +29,7 @@ namespace CryptoPortal
     /// </summary>
     public class frmMain : XtraForm, IProcessingJournal
     {
+        private const string TimeFormat = "dd.MM.yyyy HH:mm:ss";
         private static readonly XmlSerializer LogRecordSerializer = new XmlSerializer(typeof(FileLogRecord));
 
         private readonly CryptoPortalProcessors _processors;
@@ -263,7 +264,7 @@ namespace CryptoPortal
             if (isError)
                 SendMail(text);
 
-            var time = DateTime.Now;
+            var time = DateTime.Now.ToString(TimeFormat);
             var showInJournal = !(isDocInfo && !isError && Global.Config.DisableLogStatusDocumentInfo);
             RunOnUi(() =>
             {
@@ -301,7 +302,7 @@ namespace CryptoPortal
 
             RunOnUi(() =>
             {
-                var values = new object[] { time, docId, printFormId, clientName, userName, docFileName, printFormFileName, logRecDetail, tryRemain.ToString() };
+                var values = new object[] { time.ToString(TimeFormat), docId, printFormId, clientName, userName, docFileName, printFormFileName, logRecDetail, tryRemain.ToString() };
                 var row = FindRow(_printForms, docId);
                 if (row == null)
                     _printForms.Rows.Add(values);
@@ -332,7 +333,7 @@ namespace CryptoPortal
         {
             var table = new DataTable(name);
             foreach (var column in columns)
-                table.Columns.Add(column, column == "Время" ? typeof(DateTime) : typeof(string));
+                table.Columns.Add(column);
             return table;
         }
 
@@ -466,7 +467,7 @@ namespace CryptoPortal
                     {
                         while (reader.Read())
                         {
-                            _printForms.Rows.Add(reader.GetDateTime(0), reader[1] as string, reader[2] as string, reader[3] as string, reader[4] as string,
+                            _printForms.Rows.Add(reader.GetDateTime(0).ToString(TimeFormat), reader[1] as string, reader[2] as string, reader[3] as string, reader[4] as string,
                                 reader[5] as string, reader[6] as string, reader[7] as string, Convert.ToString(reader[8]));
                         }
                     }
@@ -556,7 +557,7 @@ namespace CryptoPortal
             var grid = new DataGridView
             {
                 Name = name, Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AllowUserToDeleteRows = false,
-                SelectionMode = DataGridViewSelectionMode.FullRowSelect, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.DisplayedCells
+                SelectionMode = DataGridViewSelectionMode.FullRowSelect, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill
             };
             var page = new TabPage(caption);
             page.Controls.Add(grid);

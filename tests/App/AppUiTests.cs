@@ -1,0 +1,196 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using CryptoPortal;
+using CryptoPortal.Enums;
+using CryptoPortal.Forms;
+using CryptoPortal.Infrastructure.DependencyInjection;
+using CryptoPortal.Logic;
+using CryptoPortal.Logic.Models;
+using CryptoPortal.Logic.Models.Sed2;
+using DevExpress.XtraEditors;
+using Microsoft.Extensions.DependencyInjection;
+using Photon.Api.Shared.v2._0.Dtos.Declines;
+using Photon.Api.Shared.v2._0.Dtos.Documents;
+using Photon.Api.Shared.v2._0.Dtos.Users;
+using Xunit;
+
+namespace Security.Tests.App
+{
+    /// <summary>
+    /// The program's own container (Program.AddCryptoPortalServices) and its windows. The forms are built but never
+    /// shown, so these tests run beside the dialog tests; Global is shared with the app core tests (same collection).
+    /// </summary>
+    [Collection("CryptoPortal.Global")]
+    public sealed class AppUiTests : IDisposable
+    {
+        private readonly string _oldDataDirectory = Global.DataDirectory;
+
+        public AppUiTests()
+        {
+            // Every key of the program's app.config that the test config lacks.
+            var map = new ExeConfigurationFileMap { ExeConfigFilename = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CryptoPortal.exe.config") };
+            foreach (KeyValueConfigurationElement setting in ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None).AppSettings.Settings)
+            {
+                if (ConfigurationManager.AppSettings[setting.Key] == null)
+                    AppCoreSettings.Set(setting.Key, setting.Value);
+            }
+
+            Global.DataDirectory = AppCoreTemp.Create();
+            Global.Config = new Config();
+        }
+
+        public void Dispose() => Global.DataDirectory = _oldDataDirectory;
+
+        private static T Field<T>(object form, string name) =>
+            (T)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+
+        private static void Raise(Form form, string method, EventArgs args) =>
+            typeof(Form).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { args.GetType() }, null).Invoke(form, new object[] { args });
+
+        private static void WaitFor(Func<bool> condition, string what)
+        {
+            if (!SpinWait.SpinUntil(condition, TimeSpan.FromSeconds(15)))
+                throw new TimeoutException(what);
+        }
+
+        [Fact]
+        public void ContainerResolvesMainWindowAndEveryFactoryForm()
+        {
+            using (var services = new ServiceCollection().AddCryptoPortalServices().BuildServiceProvider())
+            {
+                var journal = services.GetRequiredService<frmMain>();
+                var factory = services.GetRequiredService<IFormsFactory>();
+                var forms = new Form[]
+                {
+                    factory.Create<FrmOptions>(),
+                    factory.Create<FrmReceivers>(),
+                    factory.Create<FormSed2Client>(new Sed2Organization(), true),
+                    factory.Create<FormSelectRecord>(new DataTable("Организации")),
+                    factory.Create<frmCryptoProCertificatesLK>(),
+                };
+
+                Assert.IsAssignableFrom<IProcessingJournal>(journal);
+                Assert.Same(journal, services.GetRequiredService<frmMain>());
+                Assert.Equal(new[] { "FrmOptions", "FrmReceivers", "FormSed2Client", "FormSelectRecord", "frmCryptoProCertificatesLK" },
+                    forms.Select(x => x.GetType().Name));
+                foreach (var form in forms)
+                    form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void ProcessorCountsDownAndStopsWithWaitMessageUntilThePassEnds()
+        {
+            var photon = new GatedPhotonService();
+            Global.Config.EnableAuto = true;
+            Global.Config.Interval = 3;
+            Global.Config.Sed2Organizations.Add(new Sed2Organization { OrganizationInfo = new Sed2OrganizationInfo("ORG1", "Организация") });
+
+            using (var services = new ServiceCollection().AddCryptoPortalServices().AddSingleton<IPhotonService>(photon).BuildServiceProvider())
+            {
+                var form = services.GetRequiredService<frmMain>();
+                var processor = services.GetRequiredService<CryptoPortalProcessors>();
+                var wait = Field<Label>(form, "lblWait");
+                var time = Field<Label>(form, "lblIncomeTime");
+                Raise(form, "OnLoad", EventArgs.Empty);
+                try
+                {
+                    var income = processor.IncomeProcessor;
+                    income.Start();
+                    Assert.True(photon.Entered.Wait(TimeSpan.FromSeconds(15)), "the pass did not ask for documents");
+                    WaitFor(() => Field<Label>(form, "lblIncomeState").Text == "Обработка входящих: выполняется", "state label");
+                    WaitFor(() => time.Text == "Следующий запуск через 00:00:01", "countdown label");
+
+                    income.Stop();
+                    Assert.Equal("Выполняется остановка потока...", wait.Text);
+                    Assert.Equal(ProcessorState.Stopping, income.State);
+
+                    photon.Release.Set();
+                    WaitFor(() => income.State == ProcessorState.Stopped && wait.Text == string.Empty, "stop after the pass");
+                    WaitFor(() => time.Text == string.Empty && Field<SimpleButton>(form, "sbIncomeStart").Enabled, "stopped view");
+                    var journal = (DataTable)Field<DataGridView>(form, "gridJournal").DataSource;
+                    Assert.Contains(journal.Rows.Cast<DataRow>(), x => (string)x["Подробности"] == "Начало операции \"Обработка входящих\"");
+                    Assert.Equal(1, photon.Requests);
+                }
+                finally
+                {
+                    photon.Release.Set();
+                    Raise(form, "OnFormClosing", new FormClosingEventArgs(CloseReason.UserClosing, false));
+                }
+            }
+        }
+
+        public static IEnumerable<object[]> FieldChecks => new[]
+        {
+            new object[] { new Action<FrmOptions>(f => Field<CheckEdit>(f, "ceProxy").Checked = true), "xtraTabPage3", "При подключении к proxy" },
+            new object[] { new Action<FrmOptions>(f =>
+            {
+                Field<CheckEdit>(f, "ceEnableMail").Checked = true;
+                Field<CheckEdit>(f, "SMTP_needAuth").Checked = true;
+                Field<TextEdit>(f, "SMTP_Login").Text = "smtp";
+            }), "xtraTabPage5", "При включенной SMTP авторизации не указаны логин или пароль" },
+            new object[] { new Action<FrmOptions>(f =>
+            {
+                Field<CheckEdit>(f, "ceEnableMail").Checked = true;
+                Field<TextEdit>(f, "teSMTPAdress").Text = "127.0.0.1";
+                Field<TextEdit>(f, "teMailFrom").Text = "portal@example.org";
+            }), "xtraTabPage5", "Необходимо заполнить поля \"Адрес SMTP сервера\"" },
+            new object[] { new Action<FrmOptions>(f => { }), "xtraTabPage1", "" },
+        };
+
+        [Theory]
+        [MemberData(nameof(FieldChecks))]
+        public void OptionsFieldChecksNameTheFirstBadFieldAndShowItsTab(Action<FrmOptions> fill, string tab, string message)
+        {
+            using (var services = new ServiceCollection().AddCryptoPortalServices().BuildServiceProvider())
+            using (var options = services.GetRequiredService<IFormsFactory>().Create<FrmOptions>())
+            {
+                fill(options);
+                var error = options.CheckFields();
+
+                if (message.Length == 0)
+                    Assert.Equal(string.Empty, error);
+                else
+                    Assert.StartsWith(message, error);
+                Assert.Same(Field<object>(options, tab), options.xtraTabControl1.SelectedTabPage);
+            }
+        }
+
+        /// <summary>The server's unread list blocks until released, so a pass stays running while it is stopped.</summary>
+        private sealed class GatedPhotonService : IPhotonService
+        {
+            public readonly ManualResetEventSlim Entered = new ManualResetEventSlim();
+            public readonly ManualResetEventSlim Release = new ManualResetEventSlim();
+            public int Requests;
+
+            public Task<DocumentRecordsBatch> GetUnreadDocumentsBatch(IEnumerable<Sed2Organization> sed2Organizations) => Task.Run(() =>
+            {
+                Interlocked.Increment(ref Requests);
+                Entered.Set();
+                Release.Wait();
+                return new DocumentRecordsBatch { DocumentRecords = new DocumentRecordDto[0] };
+            });
+
+            public Task<DocumentJobDto> CreateDocumentJob(EdtArchive edtArchive) => throw new NotSupportedException();
+            public Task<DocumentJobDto> GetDocumentJob(long documentJobId) => throw new NotSupportedException();
+            public Task<EdtArchive> GetEdt(Guid documentId) => throw new NotSupportedException();
+            public Task<FileStreamModel> CreatePrintForm(Guid documentId) => throw new NotSupportedException();
+            public Task SendDocumentReceivedState(Guid documentId) => throw new NotSupportedException();
+            public Task SendDocumentDecline(Guid documentId, string reason) => throw new NotSupportedException();
+            public Task<Client[]> ClientsList() => throw new NotSupportedException();
+            public Task<UserDto[]> UsersToSendNotificationsList(string currentUserAltCode) => throw new NotSupportedException();
+            public Task<Dictionary<string, Sed2OrganizationInfo>> GetAvailableOrganizations() => throw new NotSupportedException();
+            public Task UpdateOrganizationsUsers(IReadOnlyCollection<Sed2Organization> organizations) => throw new NotSupportedException();
+            public Task<UserDto> GetUserDto(string id) => throw new NotSupportedException();
+            public Task<DeclineDto[]> DeclinesList(DateTime fromDateTime, Guid? lastReceivedDeclineId, int pageSize) => throw new NotSupportedException();
+        }
+    }
+}
