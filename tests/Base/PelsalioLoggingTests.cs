@@ -9,12 +9,12 @@ using Xunit;
 namespace Security.Tests.Base
 {
     // NLog's configuration and the current directory are process-wide, so this runs alone.
-    [CollectionDefinition("NLog", DisableParallelization = true)]
+    [CollectionDefinition("Base.NLog", DisableParallelization = true)]
     public class NLogCollection
     {
     }
 
-    [Collection("NLog")]
+    [Collection("Base.NLog")]
     public class PelsalioLoggingTests : IDisposable
     {
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "nlog-" + Guid.NewGuid().ToString("N"));
