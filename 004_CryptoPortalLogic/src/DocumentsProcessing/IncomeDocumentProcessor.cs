@@ -137,19 +137,20 @@ namespace CryptoPortal.Logic.DocumentsProcessing
         }
 
         /// <summary>
-        /// Returns the full name of the first file written.
+        /// Returns the full name of the first file written. Only the name part of a zip entry is used, so every
+        /// file lands in the given folder.
         /// </summary>
         private string SaveFiles(string directoryName, string subDirectory, IEnumerable<CpFileData> files)
         {
             var directoryFullName = _documentFilesManager.CreateMissedSubdirectories(directoryName, subDirectory);
-            return files.Select(file => _documentFilesManager.WriteFile(Path.Combine(directoryFullName, file.Name), file.Data)).ToList().FirstOrDefault();
+            return files.Select(file => _documentFilesManager.WriteFile(Path.Combine(directoryFullName, Path.GetFileName(file.Name)), file.Data)).ToList().FirstOrDefault();
         }
 
         private async Task SaveEdp(Guid documentId, string directoryName)
         {
             var edt = await _photonService.GetEdt(documentId);
             var edp = edt.EdtZip.Unzip().First(z => z.Name.ToUpper().EndsWith(".EDP"));
-            _documentFilesManager.WriteFile(Path.Combine(directoryName, edp.Name), edp.Data);
+            _documentFilesManager.WriteFile(Path.Combine(directoryName, Path.GetFileName(edp.Name)), edp.Data);
         }
 
         /// <summary>
