@@ -1,0 +1,117 @@
+using System.Linq;
+using System.Reflection;
+using System.Security.Cryptography.X509Certificates;
+using System.Windows.Forms;
+using CryptographyInterface;
+using CryptographyStandart;
+using Xunit;
+
+namespace Security.Tests.Crypto
+{
+    [Collection("Crypto")]
+    public class StoreAndGridTests
+    {
+        private readonly CryptoFixture _fixture;
+        private readonly StandartCertificateStore _store = new StandartCertificateStore(StoreName.My);
+
+        public StoreAndGridTests(CryptoFixture fixture)
+        {
+            _fixture = fixture;
+        }
+
+        private class Grid : CertificateGridView
+        {
+            public string[] Serials => gridView.Rows.Cast<DataGridViewRow>()
+                .Select(r => (string)r.Cells["serialNumberColumn"].Value).ToArray();
+
+            public string[] CheckResults => gridView.Rows.Cast<DataGridViewRow>()
+                .Select(r => r.Cells["isValidColumn"].Value as string).ToArray();
+
+            /// <summary>Types into the filter box and presses Enter.</summary>
+            public void TypeFilter(string text)
+            {
+                var box = Controls.OfType<TextBox>().Single();
+                box.Text = text;
+                typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(box, new object[] { new KeyPressEventArgs('\r') });
+            }
+        }
+
+        private static Grid NewGrid(Form host)
+        {
+            var grid = new Grid();
+            host.Controls.Add(grid);
+            host.Show();
+            return grid;
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void StoreFindsCertificateBySerialWrittenWithSpaces(bool lower)
+        {
+            var serial = _fixture.Third.SerialNumber;
+            var spaced = string.Join(" ", Enumerable.Range(0, serial.Length / 2).Select(i => serial.Substring(i * 2, 2)));
+
+            var found = _store.FindCertificate(lower ? spaced.ToLower().Replace(' ', '-') : spaced);
+
+            Assert.Equal(serial, found.SerialNumber);
+            Assert.True(_store.FindCAPICOMCert(serial).SerialNumber == serial);
+        }
+
+        [Fact]
+        public void UnknownSerialFailsWithStoreName()
+        {
+            var e = Assert.Throws<CertificateNotFoundException>(() => _store.FindCertificate("00 11 22"));
+            Assert.Contains(CommonCryptographyUtilities.GetFullStoreName(StoreName.My), e.Message);
+        }
+
+        [Fact]
+        public void StoreListsCertificatesAndFindsThemBySubject()
+        {
+            Assert.Subset(_store.GetCertificates().Select(c => c.SerialNumber).ToHashSet(),
+                new[] { _fixture.Signer, _fixture.Second, _fixture.Third }.Select(c => c.SerialNumber).ToHashSet());
+
+            var bySubject = _store.FindCertificatesBySubjectName(new StandartCertificate(_fixture.CrtPath("signer")).SubjectName);
+            Assert.Equal(new[] { _fixture.Signer.SerialNumber, _fixture.Second.SerialNumber }.OrderBy(s => s),
+                bySubject.Select(c => c.SerialNumber).OrderBy(s => s));
+        }
+
+        [Fact]
+        public void GridShowsStoreOneRowPerSubjectWhenAsked()
+        {
+            using (var host = new Form())
+            {
+                var grid = NewGrid(host);
+                grid.LoadCertificates(_store);
+                Assert.Subset(grid.Serials.ToHashSet(), new[] { _fixture.Signer.SerialNumber, _fixture.Second.SerialNumber, _fixture.Third.SerialNumber }.ToHashSet());
+
+                grid.ShowOnlyUniqueSubjectNames = true;
+                grid.LoadCertificates(_store);
+                Assert.Single(grid.Serials, s => s == _fixture.Signer.SerialNumber || s == _fixture.Second.SerialNumber);
+                Assert.Contains(_fixture.Third.SerialNumber, grid.Serials);
+            }
+        }
+
+        [Fact]
+        public void GridFilterShowsOnlyMatchingRowsAndKeepsCheckResults()
+        {
+            using (var host = new Form())
+            {
+                var grid = NewGrid(host);
+                grid.LoadCertificates(new[] { _fixture.Signer, _fixture.Third }.Select(c => _store.FindCertificate(c.SerialNumber)).ToList());
+                grid.ShowCheckResults = true;
+
+                grid.TypeFilter("василёк " + _fixture.Token.ToUpper());
+                Assert.Equal(new[] { _fixture.Third.SerialNumber }, grid.Serials);
+                Assert.Contains("UntrustedRoot", grid.CheckResults.Single());
+
+                grid.TypeFilter(_fixture.Signer.SerialNumber.Substring(0, 12));
+                Assert.Equal(new[] { _fixture.Signer.SerialNumber }, grid.Serials);
+
+                grid.TypeFilter("");
+                Assert.Equal(2, grid.Serials.Length);
+            }
+        }
+    }
+}
