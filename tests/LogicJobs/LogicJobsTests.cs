@@ -28,7 +28,7 @@ namespace Security.Tests.LogicJobs
         private readonly string _root = TempDir.Create();
 
         // CanWorkWithOutcomeFolders reads the app setting 'Sed' through SpecDepSettings.
-        public LogicJobsTests() => Security.Tests.App.AppCoreSettings.Set("Sed", "1");
+        static LogicJobsTests() => Security.Tests.App.AppCoreSettings.Set("Sed", "1");
 
         private Sed2Organization Organization(string name = "org")
         {
