@@ -142,7 +142,7 @@ namespace CryptoPortal
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.CancelButton = this.btnCancel;
-            this.ClientSize = new System.Drawing.Size(571, 618);
+            this.ClientSize = new System.Drawing.Size(571, 694);
             this.Controls.Add(this.treeView);
             this.Controls.Add(this.panel1);
             this.Controls.Add(this.btnCancel);
