@@ -81,9 +81,9 @@ namespace Security.Tests.Crypto
             var ca = _fixture.Make("ca", "/CN=Test CA " + _fixture.Token, "-addext", "basicConstraints=critical,CA:TRUE",
                 "-addext", "keyUsage=keyCertSign,cRLSign");
             var leafPath = Path.Combine(_fixture.Dir, "leaf.crt");
-            RunOpenssl("req", "-newkey", "rsa:2048", "-nodes", "-subj", "/CN=Leaf", "-keyout", Path.Combine(_fixture.Dir, "leaf.key"),
+            CryptoFixture.Run("openssl", "req", "-newkey", "rsa:2048", "-nodes", "-subj", "/CN=Leaf", "-keyout", Path.Combine(_fixture.Dir, "leaf.key"),
                 "-out", Path.Combine(_fixture.Dir, "leaf.csr"));
-            RunOpenssl("x509", "-req", "-in", Path.Combine(_fixture.Dir, "leaf.csr"), "-CA", _fixture.CrtPath("ca"),
+            CryptoFixture.Run("openssl", "x509", "-req", "-in", Path.Combine(_fixture.Dir, "leaf.csr"), "-CA", _fixture.CrtPath("ca"),
                 "-CAkey", Path.Combine(_fixture.Dir, "ca.key"), "-set_serial", "7", "-days", "10", "-out", leafPath);
 
             CryptoFixture.WithStore(StoreName.CertificateAuthority, ca, () =>
@@ -93,20 +93,6 @@ namespace Security.Tests.Crypto
                 Assert.Contains($"с серийным номером \"{ca.SerialNumber}\" из цепочки сертификата неверен", text);
                 Assert.Contains("Test CA " + _fixture.Token, text);
             });
-        }
-
-        private static void RunOpenssl(params string[] args)
-        {
-            var info = new System.Diagnostics.ProcessStartInfo("openssl", string.Join(" ", Array.ConvertAll(args, a => "\"" + a + "\"")))
-            {
-                UseShellExecute = false, RedirectStandardError = true
-            };
-            using (var process = System.Diagnostics.Process.Start(info))
-            {
-                process.StandardError.ReadToEnd();
-                process.WaitForExit();
-                Assert.Equal(0, process.ExitCode);
-            }
         }
     }
 }

@@ -73,7 +73,7 @@ namespace Security.Tests.Crypto
             }
         }
 
-        private static void Run(string file, params string[] args)
+        public static void Run(string file, params string[] args)
         {
             var info = new ProcessStartInfo(file, string.Join(" ", Array.ConvertAll(args, a => "\"" + a + "\"")))
             {
