@@ -37,12 +37,9 @@ namespace Security.Tests.Crypto
             }
         }
 
-        private static Grid NewGrid(Form host)
+        private static Grid NewGrid()
         {
-            var grid = new Grid();
-            host.Controls.Add(grid);
-            host.Show();
-            return grid;
+            return new Grid { BindingContext = new BindingContext() };
         }
 
         [Fact]
@@ -75,9 +72,8 @@ namespace Security.Tests.Crypto
         [Fact]
         public void GridShowsStoreOneRowPerSubjectWhenAsked()
         {
-            using (var host = new Form())
+            using (var grid = NewGrid())
             {
-                var grid = NewGrid(host);
                 grid.LoadCertificates(_store);
                 Assert.Subset(grid.Serials.ToHashSet(), new[] { _fixture.Signer.SerialNumber, _fixture.Second.SerialNumber, _fixture.Third.SerialNumber }.ToHashSet());
 
@@ -91,9 +87,8 @@ namespace Security.Tests.Crypto
         [Fact]
         public void GridFilterShowsOnlyMatchingRowsAndKeepsCheckResults()
         {
-            using (var host = new Form())
+            using (var grid = NewGrid())
             {
-                var grid = NewGrid(host);
                 grid.LoadCertificates(new[] { _fixture.Signer, _fixture.Third }.Select(c => _store.FindCertificate(c.SerialNumber)).ToList());
                 grid.ShowCheckResults = true;
 
