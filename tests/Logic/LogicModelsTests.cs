@@ -2,10 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Abstractions;
+using System.Configuration;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
 using CryptoPortal.Logic;
+using CryptoPortal.Logic.DeclinesSearcher;
 using CryptoPortal.Logic.DocumentsProcessing;
 using CryptoPortal.Logic.EdtArchiveBuilder;
 using CryptoPortal.Logic.Enums;
@@ -26,10 +29,17 @@ using Xunit;
 
 namespace Security.Tests.Logic
 {
+    /// <summary>The tests read and save the test domain's config file: run alone, not beside other tests writing it.</summary>
+    [CollectionDefinition("Logic.Config", DisableParallelization = true)]
+    public class LogicConfigCollection
+    {
+    }
+
     /// <summary>
-    /// The participant model as the settings file stores it, and the outgoing processor's rules for
-    /// files it skips, refuses or sets aside (.err is retried, .errName is not).
+    /// The participant model as the settings file stores it, the outgoing processor's rules for
+    /// files it skips, refuses or sets aside (.err is retried, .errName is not), and the declines poll.
     /// </summary>
+    [Collection("Logic.Config")]
     public class LogicModelsTests
     {
         private readonly string _root = TempDir.Create();
@@ -157,6 +167,33 @@ namespace Security.Tests.Logic
             Assert.Equal(suffix == ".err" ? new[] { name } : new string[0], queued.Select(x => x.Name));
         }
 
+        [Fact]
+        public async Task Declines_are_journaled_once_while_the_stored_position_moves_on()
+        {
+            AppCoreSettings.Set("DeclinesRequestsIntervalMinutes", "1");
+            AppCoreSettings.Set("LastReceivedDeclineId", Guid.Empty.ToString());
+            AppCoreSettings.Set("LastReceivedDeclineDateTime", DateTime.UtcNow.AddHours(-1).ToString("o"));
+            DeclineDto Decline(int minutesAgo) => new DeclineDto { Id = Guid.NewGuid(), DocumentId = Guid.NewGuid(), CreatedAt = DateTime.UtcNow.AddMinutes(-minutesAgo), Reason = "нет подписи" };
+            _photon.Declines.AddRange(new[] { Decline(30), Decline(20) });
+            var searcher = new DeclinesSearcher(_photon);
+            searcher.StartSearcher(_journal);
+            var poll = typeof(DeclinesSearcher).GetMethod("ProcessDeclines", BindingFlags.Instance | BindingFlags.NonPublic);
+            try
+            {
+                await (Task)poll.Invoke(searcher, null);
+                _photon.Declines.Add(Decline(10));
+                await (Task)poll.Invoke(searcher, null);
+            }
+            finally
+            {
+                ((IDisposable)typeof(DeclinesSearcher).GetField("_intervalTimer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(searcher)).Dispose();
+            }
+
+            Assert.Equal(3, _journal.Rows.Count(x => x.Type == LogTypes.Error && x.Detail.EndsWith("нет подписи")));
+            Assert.Equal(new[] { "Получено 2 отказных статусов", "Получено 1 отказных статусов" }, _journal.Rows.Where(x => x.Type == LogTypes.Info).Select(x => x.Detail));
+            Assert.Equal(_photon.Declines[2].Id.ToString(), ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings["LastReceivedDeclineId"].Value);
+        }
+
         private OutcomeDocumentProcessor Processor() =>
             new OutcomeDocumentProcessor(new TimeService(), _files, new PackageEdFactory(), new FakeErrorNotifier(), _photon, _jobs,
                 new EdtArchiveBuilder(new SignatureService()), new Telemetry(), new RenteVo("LogicTests") { NoLog = true }, new ExtendedLogOff());
@@ -195,11 +232,12 @@ namespace Security.Tests.Logic
             public Task<FindAndProcessJobStatus> FindAndProcessDocumentJob(IProcessingJournal processingJournal, int documentJobDelaySeconds) => throw new NotSupportedException();
         }
 
-        /// <summary>The server side of a send: answers every document job with the configured job.</summary>
+        /// <summary>The server side: answers every document job with the configured job, lists declines after a time.</summary>
         private sealed class JobPhoton : IPhotonService
         {
             public DocumentJobDto Job;
             public readonly List<EdtArchive> Sent = new List<EdtArchive>();
+            public readonly List<DeclineDto> Declines = new List<DeclineDto>();
 
             public Task<DocumentJobDto> CreateDocumentJob(EdtArchive edtArchive)
             {
@@ -217,7 +255,8 @@ namespace Security.Tests.Logic
             public Task<Dictionary<string, Sed2OrganizationInfo>> GetAvailableOrganizations() => throw new NotSupportedException();
             public Task UpdateOrganizationsUsers(IReadOnlyCollection<Sed2Organization> organizations) => throw new NotSupportedException();
             public Task<UserDto> GetUserDto(string id) => throw new NotSupportedException();
-            public Task<DeclineDto[]> DeclinesList(DateTime fromDateTime, Guid? lastReceivedDeclineId, int pageSize) => throw new NotSupportedException();
+            public Task<DeclineDto[]> DeclinesList(DateTime fromDateTime, Guid? lastReceivedDeclineId, int pageSize) =>
+                Task.FromResult(Declines.Where(x => x.CreatedAt > fromDateTime).Take(pageSize).ToArray());
             public Task<DocumentRecordsBatch> GetUnreadDocumentsBatch(IEnumerable<Sed2Organization> sed2Organizations) => throw new NotSupportedException();
         }
     }

@@ -18,6 +18,8 @@ namespace CryptoPortal.Logic.DeclinesSearcher
         private readonly System.Timers.Timer _intervalTimer;
 
         private IProcessingJournal _processingJournal;
+        // Позиция последнего полученного отказа: Mono не перечитывает сохраненный app.config
+        private DeclineDto _lastReceivedDecline;
 
         public DeclinesSearcher(IPhotonService photonService)
         {
@@ -45,7 +47,7 @@ namespace CryptoPortal.Logic.DeclinesSearcher
             var totalDeclines = new List<DeclineDto>();
             try
             {
-                var lastDecline = new DeclineDto
+                var lastDecline = _lastReceivedDecline ?? new DeclineDto
                 {
                     Id = AppSettingsHelper.GetLastReceivedDeclineId(),
                     CreatedAt = AppSettingsHelper.GetLastReceivedDeclineDateTime()
@@ -86,6 +88,7 @@ namespace CryptoPortal.Logic.DeclinesSearcher
                     // The position is saved only after all rows are journaled. If an exception is
                     // thrown before this, the whole batch is fetched again next time.
                     AppSettingsHelper.UpdateDeclineInfo(lastDecline);
+                    _lastReceivedDecline = lastDecline;
                 }
             }
             catch (Exception exception)

@@ -55,7 +55,7 @@ namespace CryptoPortal.Logic.Extensions
         {
             bool hasValue;
             var xml = new XmlDocument();
-            using (var fileStream = new FileStream(pathToFile, FileMode.Open))
+            using (var fileStream = new FileStream(pathToFile, FileMode.Open, FileAccess.Read))
             {
                 xml.Load(fileStream);
                 if (prefix == "")
@@ -80,7 +80,7 @@ namespace CryptoPortal.Logic.Extensions
         public static string GetXmlDocumentElementName(this string pathToFile)
         {
             var xml = new XmlDocument();
-            using (var fileStream = new FileStream(pathToFile, FileMode.Open))
+            using (var fileStream = new FileStream(pathToFile, FileMode.Open, FileAccess.Read))
             {
                 xml.Load(fileStream);
                 return xml.DocumentElement.Name;
@@ -95,7 +95,7 @@ namespace CryptoPortal.Logic.Extensions
         {
             var isXbrl = false;
             var xml = new XmlDocument();
-            using (var fileStream = new FileStream(pathToFile, FileMode.Open))
+            using (var fileStream = new FileStream(pathToFile, FileMode.Open, FileAccess.Read))
             {
                 xml.Load(fileStream);
                 var rootElement = xml.DocumentElement;

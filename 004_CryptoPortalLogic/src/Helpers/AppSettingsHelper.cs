@@ -100,7 +100,7 @@ public static class AppSettingsHelper
     {
         // DateTime.Parse uses the current culture; the "o" round-trip format written by
         // UpdateDeclineInfo parses back regardless of culture.
-        return GetTypedAppSetting(key: key, convertFunc: DateTime.Parse);
+        return GetTypedAppSetting(key: key, convertFunc: value => DateTime.Parse(value, null, System.Globalization.DateTimeStyles.RoundtripKind));
     }
 
     private static Guid GetGuidAppSetting(string key)
