@@ -17,6 +17,7 @@ using CryptoPortal.Logic.Constants;
 using CryptoPortal.Logic.DeclinesSearcher;
 using CryptoPortal.Logic.Enums;
 using CryptoPortal.Models;
+using CryptoPortal.Photon;
 using CryptoPortal.Tasks;
 using DevExpress.XtraEditors;
 using Pelsalio;
@@ -38,6 +39,7 @@ namespace CryptoPortal
         private readonly IDocumentJobStatusBackgroundService _documentJobStatusService;
         private readonly IDeclinesSearcher _declinesSearcher;
         private readonly ILogger _logger;
+        private readonly IAuthorizationService _authorizationService;
 
         private readonly CancellationTokenSource _cts = new CancellationTokenSource();
         private readonly ManualResetEvent _closing = new ManualResetEvent(false);
@@ -52,7 +54,8 @@ namespace CryptoPortal
         private readonly DataTable _printForms = CreateTable("Печатные формы", "Время", "Документ", "Печатная форма", "Участник", "Пользователь", "Файл документа", "Файл печатной формы", "Статус", "Осталось попыток");
 
         public frmMain(CryptoPortalProcessors processors, IFormsFactory formsFactory, PrintFormTasksPool printFormTasksPool,
-            IDocumentJobStatusBackgroundService documentJobStatusService, IDeclinesSearcher declinesSearcher, ILogger logger)
+            IDocumentJobStatusBackgroundService documentJobStatusService, IDeclinesSearcher declinesSearcher, ILogger logger,
+            IAuthorizationService authorizationService)
         {
             _processors = processors ?? throw new ArgumentNullException(nameof(processors));
             _formsFactory = formsFactory ?? throw new ArgumentNullException(nameof(formsFactory));
@@ -60,6 +63,7 @@ namespace CryptoPortal
             _documentJobStatusService = documentJobStatusService ?? throw new ArgumentNullException(nameof(documentJobStatusService));
             _declinesSearcher = declinesSearcher ?? throw new ArgumentNullException(nameof(declinesSearcher));
             _logger = logger ?? throw new ArgumentNullException(nameof(logger));
+            _authorizationService = authorizationService ?? throw new ArgumentNullException(nameof(authorizationService));
 
             InitializeComponent();
             gridJournal.DataSource = _journal;
@@ -89,6 +93,21 @@ namespace CryptoPortal
             {
                 _processors.IncomeProcessor.Start();
                 _processors.OutcomeProcessor.Start();
+            }
+        }
+
+        /// <summary>
+        /// Токены доступа хранятся только в памяти: без действующего токена окно "Параметры" открывается для входа.
+        /// </summary>
+        private async void FrmMainShown(object sender, EventArgs e)
+        {
+            try
+            {
+                await _authorizationService.GetAccessTokenAsync();
+            }
+            catch (Exception)
+            {
+                TsmiOptionsClick(sender, e);
             }
         }
 
@@ -537,6 +556,7 @@ namespace CryptoPortal
             StartPosition = FormStartPosition.CenterScreen;
             Text = "CryptoPortal";
             Load += FrmMainLoad;
+            Shown += FrmMainShown;
             FormClosing += FrmMainFormClosing;
         }
 
