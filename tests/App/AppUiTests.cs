@@ -4,7 +4,10 @@ using System.Configuration;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -13,6 +16,7 @@ using CryptoPortal.Enums;
 using CryptoPortal.Forms;
 using CryptoPortal.Infrastructure.DependencyInjection;
 using CryptoPortal.Logic;
+using CryptoPortal.Logic.Enums;
 using CryptoPortal.Logic.Models;
 using CryptoPortal.Logic.Models.Sed2;
 using DevExpress.XtraEditors;
@@ -123,6 +127,119 @@ namespace Security.Tests.App
                 finally
                 {
                     photon.Release.Set();
+                    Raise(form, "OnFormClosing", new FormClosingEventArgs(CloseReason.UserClosing, false));
+                }
+            }
+        }
+
+        [Fact]
+        public void ErrorRowsOfTheJournalAreMailedWhenMailIsOn()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var mail = Task.Run(() => ReceiveOneMail(listener));
+            Global.Config.EnableMail = true;
+            Global.Config.SmtpAddress = "127.0.0.1";
+            Global.Config.SmtpPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            Global.Config.MailFrom = "portal@example.org";
+            Global.Config.MailTo = "first@example.org,second@example.org";
+            Global.Config.LkUserAltCode = "abcd12345678";
+
+            try
+            {
+                using (var services = new ServiceCollection().AddCryptoPortalServices().BuildServiceProvider())
+                {
+                    IProcessingJournal journal = services.GetRequiredService<frmMain>();
+                    journal.AddJournalRow(LogTypes.Info, "Исходящий", fileName: "ok.xml", logRecDetail: "Файл отправлен");
+                    journal.AddJournalRow(LogTypes.Error, "Исходящий", fileName: "report1.xml", logRecDetail: "Ошибка отправки");
+
+                    Assert.True(mail.Wait(TimeSpan.FromSeconds(15)), "no mail");
+                    var base64 = mail.Result.Substring(mail.Result.IndexOf("Content-Transfer-Encoding: base64", StringComparison.Ordinal) + 33);
+                    var body = Encoding.UTF8.GetString(Convert.FromBase64String(string.Concat(base64.Where(x => !char.IsWhiteSpace(x)))));
+                    Assert.Contains("RCPT TO:<second@example.org>", mail.Result);
+                    Assert.Contains("report1.xml; Ошибка отправки", body);
+                    Assert.DoesNotContain("ok.xml", body);
+                }
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        /// <summary>A one-message SMTP server: the commands and the DATA text, as the client sent them.</summary>
+        private static string ReceiveOneMail(TcpListener listener)
+        {
+            using (var client = listener.AcceptTcpClient())
+            using (var stream = client.GetStream())
+            using (var reader = new StreamReader(stream))
+            using (var writer = new StreamWriter(stream) { AutoFlush = true, NewLine = "\r\n" })
+            {
+                var text = new StringBuilder();
+                writer.WriteLine("220 test");
+                for (var line = reader.ReadLine(); line != null; line = reader.ReadLine())
+                {
+                    text.AppendLine(line);
+                    if (line.StartsWith("DATA"))
+                    {
+                        writer.WriteLine("354 go");
+                        for (line = reader.ReadLine(); line != "."; line = reader.ReadLine())
+                            text.AppendLine(line);
+                    }
+
+                    writer.WriteLine(line.StartsWith("QUIT") ? "221 bye" : "250 ok");
+                    if (line.StartsWith("QUIT") || line == ".")
+                        return text.ToString();
+                }
+
+                return text.ToString();
+            }
+        }
+
+        [Theory]
+        [InlineData(false, false)]
+        [InlineData(true, true)]
+        public void DocumentStatusRowsGoToTheXmlLogAndJournalUnlessSwitchedOff(bool disableLogXml, bool disableStatusRows)
+        {
+            Global.Config.DisableLogXml = disableLogXml;
+            Global.Config.DisableLogStatusDocumentInfo = disableStatusRows;
+            using (var services = new ServiceCollection().AddCryptoPortalServices().BuildServiceProvider())
+            {
+                var form = services.GetRequiredService<frmMain>();
+                IProcessingJournal journal = form;
+                journal.AddJournalRowDocInfo(LogTypes.Info, "Исходящий", null, "doc-1", "ООО Ромашка", "Иванов", "report1.xml", "Файл отправлен", addToDocJournal: true);
+                journal.UpdateDocJournalRow(default(DocStatus), "doc-1", "Доставлен");
+
+                var xmlLog = Path.Combine(Global.DataDirectory, "CryptoPortalLog.xml");
+                Assert.Equal(!disableLogXml, File.Exists(xmlLog) && File.ReadAllText(xmlLog).Contains("<DocNum>doc-1</DocNum>"));
+                Assert.Equal(disableStatusRows ? 0 : 1, ((DataTable)Field<DataGridView>(form, "gridJournal").DataSource).Rows.Count);
+                var documents = ((DataTable)Field<DataGridView>(form, "gridDocJournal").DataSource).Rows.Cast<DataRow>().ToList();
+                Assert.Equal(new[] { "Доставлен" }, documents.Select(x => (string)x["Статус"]));
+            }
+        }
+
+        [Fact]
+        public void PrintFormRowsComeBackFromTheDatabaseAfterARestart()
+        {
+            using (var services = new ServiceCollection().AddCryptoPortalServices().BuildServiceProvider())
+            {
+                IProcessingJournal journal = services.GetRequiredService<frmMain>();
+                journal.AddPrintFormToGridAndDb("doc-1", clientName: "ООО Ромашка", docFileName: "report1.xml", logRecDetail: "Печатная форма в очереди", tryRemain: 3);
+                journal.UpdatePrintFormJournalRowAndDb(PrintFormDownloadStatus.Downloaded, "doc-1", "Печатная форма успешно загружена");
+            }
+
+            using (var services = new ServiceCollection().AddCryptoPortalServices().BuildServiceProvider())
+            {
+                var form = services.GetRequiredService<frmMain>();
+                Raise(form, "OnLoad", EventArgs.Empty);
+                try
+                {
+                    var rows = ((DataTable)Field<DataGridView>(form, "gridPrintForms").DataSource).Rows.Cast<DataRow>()
+                        .Select(x => $"{x["Документ"]} {x["Участник"]} {x["Файл документа"]} {x["Статус"]}");
+                    Assert.Equal(new[] { "doc-1 ООО Ромашка report1.xml Печатная форма успешно загружена" }, rows);
+                }
+                finally
+                {
                     Raise(form, "OnFormClosing", new FormClosingEventArgs(CloseReason.UserClosing, false));
                 }
             }
