@@ -281,6 +281,19 @@ namespace Security.Tests.App
             }
         }
 
+        [Theory]
+        [InlineData(false, "RegEx")]
+        [InlineData(true, "None")]
+        public void OptionsOpenWithTheLoginMaskTheSavedUnlockSwitchGives(bool unlockFields, string maskType)
+        {
+            Global.Config.UnlockFields = unlockFields;
+            using (var services = new ServiceCollection().AddCryptoPortalServices().BuildServiceProvider())
+            using (var options = services.GetRequiredService<IFormsFactory>().Create<FrmOptions>())
+            {
+                Assert.Equal(maskType, Field<TextEdit>(options, "tePC_Login").Properties.Mask.MaskType.ToString());
+            }
+        }
+
         /// <summary>The server's unread list blocks until released, so a pass stays running while it is stopped.</summary>
         private sealed class GatedPhotonService : IPhotonService
         {
