@@ -101,7 +101,7 @@ namespace Security.Tests.Base
             var locker = create();
             var held = locker.Lock();
 
-            var other = Task.Run(() => { using (locker.Lock()) { } });
+            var other = Task.Factory.StartNew(() => { using (locker.Lock()) { } }, TaskCreationOptions.LongRunning);
             Assert.False(other.Wait(150), kind);
 
             held.Dispose();
@@ -114,8 +114,8 @@ namespace Security.Tests.Base
             var locker = Lockers.ReadWriteSlim();
             var reading = locker.Read.Lock();
 
-            Assert.True(Task.Run(() => { using (locker.Read.Lock()) { } }).Wait(3000));
-            var writer = Task.Run(() => { using (locker.Write.Lock()) { } });
+            Assert.True(Task.Factory.StartNew(() => { using (locker.Read.Lock()) { } }, TaskCreationOptions.LongRunning).Wait(3000));
+            var writer = Task.Factory.StartNew(() => { using (locker.Write.Lock()) { } }, TaskCreationOptions.LongRunning);
             Assert.False(writer.Wait(150));
 
             reading.Dispose();
@@ -124,7 +124,7 @@ namespace Security.Tests.Base
             var empty = Lockers.ReadWriteEmpty();
             using (empty.Write.Lock())
             using (empty.Write.Lock())
-                Assert.True(Task.Run(() => { using (empty.Read.Lock()) { } }).Wait(3000));
+                Assert.True(Task.Factory.StartNew(() => { using (empty.Read.Lock()) { } }, TaskCreationOptions.LongRunning).Wait(3000));
         }
 
         [Fact]
