@@ -109,23 +109,29 @@ namespace Security.Tests.Logic
             Assert.Equal(errors, _files.ValidateOutcomeDocumentFileName(new string('x', padding) + name).Length);
         }
 
-        [Fact]
-        public async Task Outgoing_file_is_signed_sent_and_its_job_recorded()
+        /// <summary>With SaveOutTimeDir a monthly reconciliation file is kept under its report folder and the date.</summary>
+        [Theory]
+        [InlineData(false, "")]
+        [InlineData(true, "Отосланые на ежемесячную отчетность")]
+        public async Task Outgoing_file_is_signed_sent_and_its_job_recorded(bool monthlyRevise, string sentFolder)
         {
             AppCoreSettings.Set("GettingDocumentJobDelaySeconds", "30");
             var org = Organization();
-            var document = Document(org, "doc.txt", "содержимое");
+            org.SaveOutTimeDir = monthlyRevise;
+            org.DirSendForVerify = monthlyRevise ? TempDir.Sub(_root, "verify") : null;
+            var document = Document(org, "doc.txt", "содержимое", org.DirSendForVerify);
+            var sub = monthlyRevise ? Path.Combine(sentFolder, DateTime.Now.ToString("yyyy.MM.dd")) : "";
             _photon.Job = new DocumentJobDto { Id = 42, DocumentId = Guid.NewGuid(), Status = DocumentJobStatus.Pending };
 
             var result = await Processor().ProcessAsync(_journal, null, Options(), document);
 
             Assert.True(result.HasProcessed);
             var job = Assert.Single(_jobs.Jobs);
-            Assert.Equal((42L, Path.Combine(org.DirSend, "doc.txt.tmp"), Path.Combine(org.DirSent, "doc.txt"), "ООО Ромашка", "Организация"),
+            Assert.Equal((42L, document.FileInfo.FullName + ".tmp", Path.Combine(org.DirSent, sub, "doc.txt"), "ООО Ромашка", "Организация"),
                 (job.DocumentJobId, job.SendingFileFullName, job.SentFileFullName, job.Client, job.Users));
             Assert.InRange(job.NextJobStatusRequestDateTime, DateTime.UtcNow.AddSeconds(20), DateTime.UtcNow.AddSeconds(31));
             Assert.True(File.Exists(job.SendingFileFullName));
-            Assert.Equal(_photon.Sent.Single().EdtZip, File.ReadAllBytes(Directory.GetFiles(org.DirSentSign, "doc *.edt").Single()));
+            Assert.Equal(_photon.Sent.Single().EdtZip, File.ReadAllBytes(Directory.GetFiles(Path.Combine(org.DirSentSign, sub), "doc *.edt").Single()));
             Assert.Equal(_photon.Job.DocumentId.ToString(), Assert.Single(_journal.Rows, x => x.Type == LogTypes.Info).DocNum);
         }
 
@@ -207,9 +213,9 @@ namespace Security.Tests.Logic
             DirSend = TempDir.Sub(_root, "send"), DirSent = TempDir.Sub(_root, "sent"), DirSentSign = TempDir.Sub(_root, "sentSign")
         };
 
-        private static OutcomeDocumentInfo Document(Sed2Organization org, string name, string text)
+        private static OutcomeDocumentInfo Document(Sed2Organization org, string name, string text, string dir = null)
         {
-            var path = Path.Combine(org.DirSend, name);
+            var path = Path.Combine(dir ?? org.DirSend, name);
             File.WriteAllText(path, text);
             return new OutcomeDocumentInfo { FileInfo = new FileSystem().FileInfo.New(path), ClientInteraction = org };
         }

@@ -271,12 +271,12 @@ namespace CryptoPortal.Logic.DocumentsProcessing
 
                 if (clientInteractionType == ClientInteractionType.ReadyToRevise)
                 {
-                    // The trailing backslash makes the date become a subfolder of this folder.
-                    directoryToSave = @"Отосланые на ежемесячную отчетность\";
+                    // The trailing separator makes the date become a subfolder of this folder.
+                    directoryToSave = "Отосланые на ежемесячную отчетность" + Path.DirectorySeparatorChar;
                 }
                 else if (clientInteractionType == ClientInteractionType.ReadyToDailyRevise)
                 {
-                    directoryToSave = @"Отосланые на ежедневную сверку\";
+                    directoryToSave = "Отосланые на ежедневную сверку" + Path.DirectorySeparatorChar;
                 }
 
                 directoryToSave += _timeService.GetLocalNow().ToString("yyyy.MM.dd");
