@@ -83,8 +83,6 @@ namespace CryptoPortal
 
             LoadPrintFormsFromDb();
             _printFormTasksPool.Start(Global.Config.TaskPrintFormMax, this, _cts.Token);
-            _printFormTasksPool.LoadPrintForms();
-            ShowPrintFormsCount();
 
             _documentJobStatusService.StartJobsProcessing(this);
             _declinesSearcher.StartSearcher(this);
@@ -109,6 +107,10 @@ namespace CryptoPortal
             {
                 TsmiOptionsClick(sender, e);
             }
+
+            // Очередь печатных форм - после входа, иначе без токена все попытки приема сразу заканчиваются ошибкой.
+            _printFormTasksPool.LoadPrintForms();
+            ShowPrintFormsCount();
         }
 
         private void FrmMainFormClosing(object sender, FormClosingEventArgs e)
