@@ -69,6 +69,7 @@ namespace Security.Tests.E2E
             Certificates.Dispose();
             try { _server.Kill(); } catch (InvalidOperationException) { }
             _server.Dispose();
+            Directory.Delete(DataFolder, true);
         }
     }
 
@@ -114,6 +115,7 @@ namespace Security.Tests.E2E
             }
             _services?.Dispose();
             Global.DataDirectory = _oldDataDirectory;
+            Directory.Delete(_root, true);
         }
 
         private string Dir(string name) => Directory.CreateDirectory(Path.Combine(_root, name)).FullName;
