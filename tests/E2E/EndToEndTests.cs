@@ -17,6 +17,8 @@ using CryptoPortal.Logic.EdtArchiveBuilder;
 using CryptoPortal.Logic.Models;
 using CryptoPortal.Logic.Models.PackageEd;
 using CryptoPortal.Logic.Models.Sed2;
+using CryptoPortal.Models;
+using CryptoPortal.Utils;
 using CryptoPortal.Photon;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
@@ -121,14 +123,18 @@ namespace Security.Tests.E2E
         private string Dir(string name) => Directory.CreateDirectory(Path.Combine(_root, name)).FullName;
 
         /// <summary>Program's container, signed in, main window loaded.</summary>
-        private CryptoPortalProcessors Start()
+        private CryptoPortalProcessors Start(bool signIn = true)
         {
             _services = _services ?? new ServiceCollection().AddCryptoPortalServices().BuildServiceProvider();
-            _services.GetRequiredService<IAuthorizationService>().Login(AppCoreServer.Login, AppCoreServer.Password).GetAwaiter().GetResult();
+            if (signIn)
+                SignIn();
             _form = _services.GetRequiredService<frmMain>();
             Raise(_form, "OnLoad", EventArgs.Empty);
             return _services.GetRequiredService<CryptoPortalProcessors>();
         }
+
+        /// <summary>Off the test thread: once a window exists there, its WinForms context would take the continuations.</summary>
+        private void SignIn() => System.Threading.Tasks.Task.Run(() => _services.GetRequiredService<IAuthorizationService>().Login(AppCoreServer.Login, AppCoreServer.Password)).GetAwaiter().GetResult();
 
         private System.Timers.Timer DeclinesTimer() => (System.Timers.Timer)typeof(DeclinesSearcher)
             .GetField("_intervalTimer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_services.GetRequiredService<IDeclinesSearcher>());
@@ -261,6 +267,31 @@ namespace Security.Tests.E2E
         }
 
         [Fact]
+        public void PrintFormLeftInQueueFileIsDownloadedAfterStartUpSignIn()
+        {
+            _services = new ServiceCollection().AddCryptoPortalServices().BuildServiceProvider();
+            SignIn();
+            PlaceIncoming("order.pdf", "Поручение");
+            var id = Guid.NewGuid();
+            var documents = ServerFile("documents.json");
+            documents.Add(JObject.FromObject(new { id, fileName = "order.pdf.edt", senderClientCode = EndToEndFixture.OrgCode, senderUserId = EndToEndFixture.OrgUserId,
+                state = "Delivered", isLoadedInExternalSystem = true, createdAt = DateTime.UtcNow, path = $"incoming/{EndToEndFixture.OrgCode}/{EndToEndFixture.OrgUserId}/order.pdf.edt" }));
+            File.WriteAllText(Path.Combine(_fixture.DataFolder, "documents.json"), documents.ToString());
+            new PrintFormsInfo { PrintForms = { new PrintFormInfo { DocUniqueId = id.ToString(), FilePath = _org.DirReceivePrint } } }.SerializeToXmlFile(PrintFormsQueueFile.FilePath);
+            _services.Dispose();
+            _services = new ServiceCollection().AddCryptoPortalServices().BuildServiceProvider();
+
+            // A restart: the window loads before the user signs in from the Options opened on Shown.
+            Start(signIn: false);
+            Thread.Sleep(1000); // the user typing the password
+            SignIn();
+            Raise(_form, "OnShown", EventArgs.Empty);
+
+            WaitFor(() => Files(_org.DirReceivePrint).Length == 1 && PrintFormsQueueFile.Cache.PrintForms.Count == 0, "print form downloaded");
+            Assert.Contains("Файл: order.pdf.edt", File.ReadAllText(Path.Combine(_org.DirReceivePrint, Files(_org.DirReceivePrint)[0])));
+        }
+
+        [Fact]
         public void DeclinesAreJournaledOnceAndPositionIsKept()
         {
             var documents = ServerFile("documents.json");
@@ -287,7 +318,7 @@ namespace Security.Tests.E2E
             Assert.Equal(1, JournalCount("Принят отказной статус по документу: Отказ first.xml"));
             WaitFor(() =>
             {
-                try { return ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings["LastReceivedDeclineId"].Value == (string)second["id"]; }
+                try { return ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings["LastReceivedDeclineId"]?.Value == (string)second["id"]; }
                 catch (ConfigurationErrorsException) { return false; } // read while being saved
             }, "position saved in the config");
         }
