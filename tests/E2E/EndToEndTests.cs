@@ -111,8 +111,9 @@ namespace Security.Tests.E2E
             if (_form != null)
             {
                 Raise(_form, "OnFormClosing", new System.Windows.Forms.FormClosingEventArgs(System.Windows.Forms.CloseReason.UserClosing, false));
-                // The searcher has no stop: its next poll is pushed past the test run.
+                // The searcher has no stop: its next poll is pushed past the test run, once a running one has saved.
                 DeclinesTimer().Interval = int.MaxValue;
+                SpinWait.SpinUntil(() => DeclinesTimer().Enabled, TimeSpan.FromSeconds(30));
                 DeclinesTimer().Stop();
             }
             _services?.Dispose();
@@ -151,16 +152,19 @@ namespace Security.Tests.E2E
                 return Field<DataTable>(table).Select();
         }
 
-        private static void WaitFor(Func<bool> condition, string what)
+        private void WaitFor(Func<bool> condition, string what)
         {
             if (!SpinWait.SpinUntil(condition, TimeSpan.FromSeconds(30)))
-                throw new TimeoutException(what);
+                throw new TimeoutException(what + ". Журнал: " + string.Join(Environment.NewLine, (_form == null ? new DataRow[0] : Rows("_journal")).Select(x => x["Подробности"])));
         }
 
         private void RunPass(CryptoPortal.Processor processor)
         {
             var done = $"Завершение операции \"{processor.Name}\"";
             var before = Rows("_journal").Count(x => (string)x["Подробности"] == done);
+            // The last row of a pass comes before the processor clears its busy flag, and a busy processor ignores Start.
+            var busy = typeof(CryptoPortal.Processor).GetField("_isBusy", BindingFlags.Instance | BindingFlags.NonPublic);
+            WaitFor(() => !(bool)busy.GetValue(processor), "previous pass ended");
             processor.Start();
             WaitFor(() => Rows("_journal").Count(x => (string)x["Подробности"] == done) > before, done);
         }
@@ -316,11 +320,10 @@ namespace Security.Tests.E2E
             WaitFor(() => JournalCount("Принят отказной статус по документу: Отказ second.xml", "second.xml") == 1, "second decline");
 
             Assert.Equal(1, JournalCount("Принят отказной статус по документу: Отказ first.xml"));
-            WaitFor(() =>
-            {
-                try { return ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings["LastReceivedDeclineId"]?.Value == (string)second["id"]; }
-                catch (ConfigurationErrorsException) { return false; } // read while being saved
-            }, "position saved in the config");
+            // No further polls; the one running restarts the timer once it has saved the position.
+            DeclinesTimer().Interval = int.MaxValue;
+            WaitFor(() => DeclinesTimer().Enabled, "poll ended");
+            Assert.Equal((string)second["id"], ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings["LastReceivedDeclineId"].Value);
         }
     }
 }
