@@ -44,26 +44,27 @@ namespace Security.Tests.E2E
             File.WriteAllText(Path.Combine(DataFolder, "users.json"), $"[{{\"id\":\"u1\",\"login\":\"{AppCoreServer.Login}\",\"password\":\"{AppCoreServer.Password}\",\"altCode\":\"{AppCoreServer.AltCode}\"}}]");
             File.WriteAllText(Path.Combine(DataFolder, "clients.json"),
                 $"[{{\"id\":\"{Guid.NewGuid()}\",\"code\":\"{OrgCode}\",\"fullName\":\"ООО Ромашка\",\"shortName\":\"Ромашка\",\"userIds\":[\"{OrgUserId}\"]}}]");
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            _server = Process.Start(new ProcessStartInfo("mono", $"\"{Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PhotonServer.exe")}\" {port} \"{DataFolder}\"")
-                { UseShellExecute = false, RedirectStandardOutput = true });
-            if (_server.StandardOutput.ReadLine()?.StartsWith("PhotonServer listening") != true)
-                throw new InvalidOperationException("PhotonServer did not start");
-            System.Threading.Tasks.Task.Run(() => _server.StandardOutput.ReadToEnd());
-
+            // Settings first: a failure there leaves no server running (xunit does not dispose a fixture whose constructor threw).
             var map = new ExeConfigurationFileMap { ExeConfigFilename = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CryptoPortal.exe.config") };
             foreach (KeyValueConfigurationElement setting in ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None).AppSettings.Settings)
             {
                 if (ConfigurationManager.AppSettings[setting.Key] == null)
                     AppCoreSettings.Set(setting.Key, setting.Value);
             }
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
             AppCoreSettings.Set("PhotonApi", $"http://127.0.0.1:{port}");
             AppCoreSettings.Set("IdentityProvider", "Photon");
             AppCoreSettings.Set("GettingDocumentJobDelaySeconds", "1");
             AppCoreSettings.Set("GettingPrintFormJobDelaySeconds", "1");
+
+            _server = Process.Start(new ProcessStartInfo("mono", $"\"{Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PhotonServer.exe")}\" {port} \"{DataFolder}\"")
+                { UseShellExecute = false, RedirectStandardOutput = true });
+            if (_server.StandardOutput.ReadLine()?.StartsWith("PhotonServer listening") != true)
+                throw new InvalidOperationException("PhotonServer did not start");
+            System.Threading.Tasks.Task.Run(() => _server.StandardOutput.ReadToEnd());
         }
 
         public void Dispose()
