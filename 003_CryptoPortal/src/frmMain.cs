@@ -248,14 +248,14 @@ namespace CryptoPortal
             string nodeName = null, string userName = null, string fileName = null, string logRecDetail = null, string attId = null,
             bool addToDocJournal = false, IExtendedTimedLogger extLogger = null)
         {
-            AddRow(false, logTypeId, direction, docNum, nodeName, userName, fileName, logRecDetail, attId, addToDocJournal, extLogger);
+            AddRow(false, logTypeId, direction, docNum ?? docId, nodeName, userName, fileName, logRecDetail, attId, addToDocJournal, extLogger);
         }
 
         public void AddJournalRowDocInfo(LogTypes logTypeId = LogTypes.Info, string direction = DirectionTypes.INCOME, string docId = null, string docNum = null,
             string nodeName = null, string userName = null, string fileName = null, string logRecDetail = null, string attId = null,
             bool addToDocJournal = false, IExtendedTimedLogger extLogger = null)
         {
-            AddRow(true, logTypeId, direction, docNum, nodeName, userName, fileName, logRecDetail, attId, addToDocJournal, extLogger);
+            AddRow(true, logTypeId, direction, docNum ?? docId, nodeName, userName, fileName, logRecDetail, attId, addToDocJournal, extLogger);
         }
 
         private void AddRow(bool isDocInfo, LogTypes logType, string direction, string docNum, string nodeName, string userName,

@@ -29,14 +29,30 @@ namespace Security.Tests.Crypto
             Directory.CreateDirectory(Dir);
             var subject = $"/CN=Иванов Иван {Token}/O=ООО Ромашка/L=Москва/ST=77 Москва/C=RU" +
                           "/1.2.643.100.1=1027700132195/1.2.643.3.131.1.1=007707083893/1.2.643.100.3=12345678901";
-            Signer = Make("signer", subject, "-addext", "extendedKeyUsage=1.3.6.1.5.5.7.3.4,1.2.643.2.2.34.6",
+            Signer = MakeInStore("signer", subject, "-addext", "extendedKeyUsage=1.3.6.1.5.5.7.3.4,1.2.643.2.2.34.6",
                 "-addext", "1.2.643.100.111=ASN1:UTF8String:CSP", "-addext", "1.2.643.100.112=ASN1:UTF8String:CA");
-            Second = Make("second", subject);
-            Third = Make("third", $"/CN=Петров Пётр/O=АО Василёк {Token}/C=RU");
-            foreach (var name in new[] { "signer", "second", "third" })
+            Second = MakeInStore("second", subject);
+            Third = MakeInStore("third", $"/CN=Петров Пётр/O=АО Василёк {Token}/C=RU");
+        }
+
+        /// <summary>
+        /// Make, then certmgr into "My". Mono's store drops a key one of whose CRT numbers is a byte short
+        /// (about one key in fifty: "Incomplete private key - missing CRT"); such a key is made anew.
+        /// </summary>
+        private X509Certificate2 MakeInStore(string name, string subject, params string[] extra)
+        {
+            while (true)
             {
-                Run("certmgr", "-add", "-c", "My", Path.Combine(Dir, name + ".crt"));
+                var certificate = Make(name, subject, extra);
+                Run("certmgr", "-add", "-c", "My", CrtPath(name));
                 Run("certmgr", "-importKey", "-c", "-p", Password, "My", Path.Combine(Dir, name + ".pfx"));
+                var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+                store.Open(OpenFlags.ReadOnly);
+                var found = store.Certificates.Find(X509FindType.FindByThumbprint, certificate.Thumbprint, false);
+                store.Close();
+                if (found.Count > 0 && found[0].HasPrivateKey)
+                    return certificate;
+                Remove(certificate);
             }
         }
 
@@ -91,20 +107,30 @@ namespace Security.Tests.Crypto
 
         public void Dispose()
         {
+            foreach (var certificate in new[] { Signer, Second, Third })
+                Remove(certificate);
+            Directory.Delete(Dir, true);
+        }
+
+        private static void Remove(X509Certificate2 certificate)
+        {
             var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
             store.Open(OpenFlags.ReadWrite);
+            store.Remove(certificate);
+            store.Close();
             // certmgr keeps each key in a container named by Mono.Security's certificate hash.
             var monoCertificate = Type.GetType("Mono.Security.X509.X509Certificate, Mono.Security, Version=4.0.0.0, Culture=neutral, PublicKeyToken=0738eb9f132ed756");
-            foreach (var certificate in new[] { Signer, Second, Third })
+            var hash = (byte[])monoCertificate.GetProperty("Hash").GetValue(Activator.CreateInstance(monoCertificate, certificate.RawData));
+            var container = new CspParameters { KeyContainerName = BitConverter.ToString(hash).Replace("-", ""), Flags = CspProviderFlags.UseExistingKey };
+            try
             {
-                store.Remove(certificate);
-                var hash = (byte[])monoCertificate.GetProperty("Hash").GetValue(Activator.CreateInstance(monoCertificate, certificate.RawData));
-                var container = new CspParameters { KeyContainerName = BitConverter.ToString(hash).Replace("-", ""), Flags = CspProviderFlags.UseExistingKey };
                 using (var key = new RSACryptoServiceProvider(container))
                     key.PersistKeyInCsp = false;
             }
-            store.Close();
-            Directory.Delete(Dir, true);
+            catch (CryptographicException)
+            {
+                // the key Mono could not read is left behind
+            }
         }
     }
 }
