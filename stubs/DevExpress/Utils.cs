@@ -9,7 +9,7 @@ namespace DevExpress.Utils
 {
     public enum DefaultBoolean { Default, True }
 
-    public enum HorzAlignment { Default, Center }
+    public enum HorzAlignment { Center }
 
     /// <summary>Colours and text options of a form or of a tab header; Changed tells the owner to apply them.</summary>
     public class AppearanceObject

@@ -8,7 +8,6 @@ namespace Photon.Api.Shared.Common
     [JsonConverter(typeof(StringEnumConverter))]
     public enum DocumentState
     {
-        New,
         Delivered,
         Rejected
     }
@@ -16,8 +15,7 @@ namespace Photon.Api.Shared.Common
     [JsonConverter(typeof(StringEnumConverter))]
     public enum DocumentFlowDirection
     {
-        Incoming,
-        Outgoing
+        Incoming
     }
 
     /// <summary>Page is counted from 1.</summary>

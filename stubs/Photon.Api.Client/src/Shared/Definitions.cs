@@ -26,7 +26,6 @@ namespace Photon.Api.Shared.v2._0.Definitions
     [JsonConverter(typeof(StringEnumConverter))]
     public enum DeclineListIncludeFields
     {
-        None = 0,
         Refusals = 1
     }
 }

@@ -8,7 +8,6 @@ namespace Photon.Api.Shared.v2._0.Dtos.Users
 {
     public class UserDto
     {
-        public string Id { get; set; }
         /// <summary>The user's alt code.</summary>
         public string Code { get; set; }
         public string FullName { get; set; }
@@ -40,7 +39,6 @@ namespace Photon.Api.Shared.v2._0.Dtos.Documents
     public class DocumentRecordDto
     {
         public Guid Id { get; set; }
-        public string FileName { get; set; }
         public string SenderClientCode { get; set; }
         public string SenderUserId { get; set; }
     }
