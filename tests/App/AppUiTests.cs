@@ -17,13 +17,10 @@ using CryptoPortal.Forms;
 using CryptoPortal.Infrastructure.DependencyInjection;
 using CryptoPortal.Logic;
 using CryptoPortal.Logic.Enums;
-using CryptoPortal.Logic.Models;
 using CryptoPortal.Logic.Models.Sed2;
 using DevExpress.XtraEditors;
 using Microsoft.Extensions.DependencyInjection;
-using Photon.Api.Shared.v2._0.Dtos.Declines;
-using Photon.Api.Shared.v2._0.Dtos.Documents;
-using Photon.Api.Shared.v2._0.Dtos.Users;
+using Security.Tests.LogicJobs;
 using Xunit;
 
 namespace Security.Tests.App
@@ -93,7 +90,7 @@ namespace Security.Tests.App
         [Fact]
         public void ProcessorCountsDownAndStopsWithWaitMessageUntilThePassEnds()
         {
-            var photon = new GatedPhotonService();
+            var photon = new FakePhotonService { Gate = new ManualResetEventSlim() };
             Global.Config.EnableAuto = true;
             Global.Config.Interval = 3;
             Global.Config.Sed2Organizations.Add(new Sed2Organization { OrganizationInfo = new Sed2OrganizationInfo("ORG1", "Организация") });
@@ -117,16 +114,16 @@ namespace Security.Tests.App
                     Assert.Equal("Выполняется остановка потока...", wait.Text);
                     Assert.Equal(ProcessorState.Stopping, income.State);
 
-                    photon.Release.Set();
+                    photon.Gate.Set();
                     WaitFor(() => income.State == ProcessorState.Stopped && wait.Text == string.Empty, "stop after the pass");
                     WaitFor(() => time.Text == string.Empty && Field<SimpleButton>(form, "sbIncomeStart").Enabled, "stopped view");
                     var journal = (DataTable)Field<DataGridView>(form, "gridJournal").DataSource;
                     Assert.Contains(journal.Rows.Cast<DataRow>(), x => (string)x["Подробности"] == "Начало операции \"Обработка входящих\"");
-                    Assert.Equal(1, photon.Requests);
+                    Assert.Equal(1, photon.BatchRequests);
                 }
                 finally
                 {
-                    photon.Release.Set();
+                    photon.Gate.Set();
                     Raise(form, "OnFormClosing", new FormClosingEventArgs(CloseReason.UserClosing, false));
                 }
             }
@@ -292,35 +289,6 @@ namespace Security.Tests.App
             {
                 Assert.Equal(maskType, Field<TextEdit>(options, "tePC_Login").Properties.Mask.MaskType.ToString());
             }
-        }
-
-        /// <summary>The server's unread list blocks until released, so a pass stays running while it is stopped.</summary>
-        private sealed class GatedPhotonService : IPhotonService
-        {
-            public readonly ManualResetEventSlim Entered = new ManualResetEventSlim();
-            public readonly ManualResetEventSlim Release = new ManualResetEventSlim();
-            public int Requests;
-
-            public Task<DocumentRecordsBatch> GetUnreadDocumentsBatch(IEnumerable<Sed2Organization> sed2Organizations) => Task.Run(() =>
-            {
-                Interlocked.Increment(ref Requests);
-                Entered.Set();
-                Release.Wait();
-                return new DocumentRecordsBatch { DocumentRecords = new DocumentRecordDto[0] };
-            });
-
-            public Task<DocumentJobDto> CreateDocumentJob(EdtArchive edtArchive) => throw new NotSupportedException();
-            public Task<DocumentJobDto> GetDocumentJob(long documentJobId) => throw new NotSupportedException();
-            public Task<EdtArchive> GetEdt(Guid documentId) => throw new NotSupportedException();
-            public Task<FileStreamModel> CreatePrintForm(Guid documentId) => throw new NotSupportedException();
-            public Task SendDocumentReceivedState(Guid documentId) => throw new NotSupportedException();
-            public Task SendDocumentDecline(Guid documentId, string reason) => throw new NotSupportedException();
-            public Task<Client[]> ClientsList() => throw new NotSupportedException();
-            public Task<UserDto[]> UsersToSendNotificationsList(string currentUserAltCode) => throw new NotSupportedException();
-            public Task<Dictionary<string, Sed2OrganizationInfo>> GetAvailableOrganizations() => throw new NotSupportedException();
-            public Task UpdateOrganizationsUsers(IReadOnlyCollection<Sed2Organization> organizations) => throw new NotSupportedException();
-            public Task<UserDto> GetUserDto(string id) => throw new NotSupportedException();
-            public Task<DeclineDto[]> DeclinesList(DateTime fromDateTime, Guid? lastReceivedDeclineId, int pageSize) => throw new NotSupportedException();
         }
     }
 }

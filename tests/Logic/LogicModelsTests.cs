@@ -22,7 +22,6 @@ using Pelsalio;
 using Photon.Api.Shared.v2._0.Definitions;
 using Photon.Api.Shared.v2._0.Dtos.Declines;
 using Photon.Api.Shared.v2._0.Dtos.Documents;
-using Photon.Api.Shared.v2._0.Dtos.Users;
 using Security.Tests.App;
 using Security.Tests.LogicJobs;
 using Xunit;
@@ -44,7 +43,7 @@ namespace Security.Tests.Logic
     {
         private readonly string _root = TempDir.Create();
         private readonly FakeJournal _journal = new FakeJournal();
-        private readonly JobPhoton _photon = new JobPhoton();
+        private readonly FakePhotonService _photon = new FakePhotonService();
         private readonly JobsDb _jobs = new JobsDb();
         private readonly DocumentFilesManager _files = new DocumentFilesManager(new FileSystem(), new RenteVo("LogicTests") { NoLog = true }, new ExtendedLogOff());
 
@@ -236,34 +235,6 @@ namespace Security.Tests.Logic
             }
 
             public Task<FindAndProcessJobStatus> FindAndProcessDocumentJob(IProcessingJournal processingJournal, int documentJobDelaySeconds) => throw new NotSupportedException();
-        }
-
-        /// <summary>The server side: answers every document job with the configured job, lists declines after a time.</summary>
-        private sealed class JobPhoton : IPhotonService
-        {
-            public DocumentJobDto Job;
-            public readonly List<EdtArchive> Sent = new List<EdtArchive>();
-            public readonly List<DeclineDto> Declines = new List<DeclineDto>();
-
-            public Task<DocumentJobDto> CreateDocumentJob(EdtArchive edtArchive)
-            {
-                Sent.Add(edtArchive);
-                return Task.FromResult(Job);
-            }
-
-            public Task<DocumentJobDto> GetDocumentJob(long documentJobId) => throw new NotSupportedException();
-            public Task<EdtArchive> GetEdt(Guid documentId) => throw new NotSupportedException();
-            public Task<FileStreamModel> CreatePrintForm(Guid documentId) => throw new NotSupportedException();
-            public Task SendDocumentReceivedState(Guid documentId) => throw new NotSupportedException();
-            public Task SendDocumentDecline(Guid documentId, string reason) => throw new NotSupportedException();
-            public Task<Client[]> ClientsList() => throw new NotSupportedException();
-            public Task<UserDto[]> UsersToSendNotificationsList(string currentUserAltCode) => throw new NotSupportedException();
-            public Task<Dictionary<string, Sed2OrganizationInfo>> GetAvailableOrganizations() => throw new NotSupportedException();
-            public Task UpdateOrganizationsUsers(IReadOnlyCollection<Sed2Organization> organizations) => throw new NotSupportedException();
-            public Task<UserDto> GetUserDto(string id) => throw new NotSupportedException();
-            public Task<DeclineDto[]> DeclinesList(DateTime fromDateTime, Guid? lastReceivedDeclineId, int pageSize) =>
-                Task.FromResult(Declines.Where(x => x.CreatedAt > fromDateTime).Take(pageSize).ToArray());
-            public Task<DocumentRecordsBatch> GetUnreadDocumentsBatch(IEnumerable<Sed2Organization> sed2Organizations) => throw new NotSupportedException();
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Threading.Tasks;
@@ -101,20 +102,35 @@ namespace Security.Tests.LogicJobs
         public void LoadPrintForms() { }
     }
 
-    /// <summary>The server side of the jobs: unread batches, .edt contents by document id, and the states sent back.</summary>
+    /// <summary>
+    /// The server side of the jobs: unread batches (held until Gate is set, when one is given), .edt contents by
+    /// document id, the states sent back, the document job answered to every sent package, and declines after a time.
+    /// </summary>
     internal sealed class FakePhotonService : IPhotonService
     {
         public readonly Queue<DocumentRecordsBatch> Batches = new Queue<DocumentRecordsBatch>();
         public readonly Dictionary<Guid, byte[]> Edts = new Dictionary<Guid, byte[]>();
         public readonly List<Guid> Delivered = new List<Guid>();
         public readonly Dictionary<Guid, string> Declined = new Dictionary<Guid, string>();
+        public readonly List<EdtArchive> Sent = new List<EdtArchive>();
+        public readonly List<DeclineDto> Declines = new List<DeclineDto>();
+        public readonly ManualResetEventSlim Entered = new ManualResetEventSlim();
+        public ManualResetEventSlim Gate;
+        public DocumentJobDto Job;
         public int BatchRequests;
 
         public Task<DocumentRecordsBatch> GetUnreadDocumentsBatch(IEnumerable<Sed2Organization> sed2Organizations)
         {
-            BatchRequests++;
-            return Task.FromResult(Batches.Count > 0 ? Batches.Dequeue() : new DocumentRecordsBatch { DocumentRecords = new DocumentRecordDto[0] });
+            Interlocked.Increment(ref BatchRequests);
+            Entered.Set();
+            return Gate == null ? Task.FromResult(NextBatch()) : Task.Run(() =>
+            {
+                Gate.Wait();
+                return NextBatch();
+            });
         }
+
+        private DocumentRecordsBatch NextBatch() => Batches.Count > 0 ? Batches.Dequeue() : new DocumentRecordsBatch { DocumentRecords = new DocumentRecordDto[0] };
 
         public Task<EdtArchive> GetEdt(Guid documentId) => Task.FromResult(new EdtArchive { EdtName = documentId + ".edt", EdtZip = Edts[documentId] });
 
@@ -130,7 +146,12 @@ namespace Security.Tests.LogicJobs
             return Task.CompletedTask;
         }
 
-        public Task<DocumentJobDto> CreateDocumentJob(EdtArchive edtArchive) => throw new NotSupportedException();
+        public Task<DocumentJobDto> CreateDocumentJob(EdtArchive edtArchive)
+        {
+            Sent.Add(edtArchive);
+            return Task.FromResult(Job);
+        }
+
         public Task<DocumentJobDto> GetDocumentJob(long documentJobId) => throw new NotSupportedException();
         public Task<FileStreamModel> CreatePrintForm(Guid documentId) => throw new NotSupportedException();
         public Task<Client[]> ClientsList() => throw new NotSupportedException();
@@ -138,7 +159,8 @@ namespace Security.Tests.LogicJobs
         public Task<Dictionary<string, Sed2OrganizationInfo>> GetAvailableOrganizations() => throw new NotSupportedException();
         public Task UpdateOrganizationsUsers(IReadOnlyCollection<Sed2Organization> organizations) => throw new NotSupportedException();
         public Task<UserDto> GetUserDto(string id) => throw new NotSupportedException();
-        public Task<DeclineDto[]> DeclinesList(DateTime fromDateTime, Guid? lastReceivedDeclineId, int pageSize) => throw new NotSupportedException();
+        public Task<DeclineDto[]> DeclinesList(DateTime fromDateTime, Guid? lastReceivedDeclineId, int pageSize) =>
+            Task.FromResult(Declines.Where(x => x.CreatedAt > fromDateTime).Take(pageSize).ToArray());
     }
 
     internal sealed class FakeErrorNotifier : IErrorNotifier

@@ -1,6 +1,5 @@
 using System;
 using System.IO.Abstractions;
-using CryptoPortal.Logic.Models;
 using CryptoPortal.Logic.Models.Sed2;
 
 namespace CryptoPortal.Logic.Services
@@ -23,7 +22,6 @@ namespace CryptoPortal.Logic.Services
         string WriteFile(string fileFullName, byte[] content);
         string GenerateFileFullName(string fileFullName);
         System.IO.FileInfo SaveOutcomeDocument(string sendingFileFullName, string sentFileFullName);
-        string MoveFile(DocumentInfo documentInfo);
         void GettingFilesForSending(ISed2ClientWorkInfo clientWorkInfo, out IFileInfo[] fileInfos);
     }
 }

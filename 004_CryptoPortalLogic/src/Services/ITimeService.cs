@@ -8,7 +8,6 @@ namespace CryptoPortal.Logic.Services
     public interface ITimeService
     {
         long GetTimestamp();
-        DateTime GetUtcNow();
         DateTime GetLocalNow();
     }
 }
