@@ -83,15 +83,6 @@ namespace CryptoPortal
 
             LoadPrintFormsFromDb();
             _printFormTasksPool.Start(Global.Config.TaskPrintFormMax, this, _cts.Token);
-
-            _documentJobStatusService.StartJobsProcessing(this);
-            _declinesSearcher.StartSearcher(this);
-
-            if (Global.Config.EnableAuto && Global.Config.StartAuto)
-            {
-                _processors.IncomeProcessor.Start();
-                _processors.OutcomeProcessor.Start();
-            }
         }
 
         /// <summary>
@@ -108,9 +99,18 @@ namespace CryptoPortal
                 TsmiOptionsClick(sender, e);
             }
 
-            // Очередь печатных форм - после входа, иначе без токена все попытки приема сразу заканчиваются ошибкой.
+            // Обращения к серверу - после входа, иначе без токена все попытки сразу заканчиваются ошибкой.
             _printFormTasksPool.LoadPrintForms();
             ShowPrintFormsCount();
+
+            _documentJobStatusService.StartJobsProcessing(this);
+            _declinesSearcher.StartSearcher(this);
+
+            if (Global.Config.EnableAuto && Global.Config.StartAuto)
+            {
+                _processors.IncomeProcessor.Start();
+                _processors.OutcomeProcessor.Start();
+            }
         }
 
         private void FrmMainFormClosing(object sender, FormClosingEventArgs e)

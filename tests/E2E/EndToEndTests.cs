@@ -124,7 +124,7 @@ namespace Security.Tests.E2E
 
         private string Dir(string name) => Directory.CreateDirectory(Path.Combine(_root, name)).FullName;
 
-        /// <summary>Program's container, signed in, main window loaded.</summary>
+        /// <summary>Program's container, signed in, main window loaded and shown.</summary>
         private CryptoPortalProcessors Start(bool signIn = true)
         {
             _services = _services ?? new ServiceCollection().AddCryptoPortalServices().BuildServiceProvider();
@@ -132,6 +132,8 @@ namespace Security.Tests.E2E
                 SignIn();
             _form = _services.GetRequiredService<frmMain>();
             Raise(_form, "OnLoad", EventArgs.Empty);
+            if (signIn)
+                Raise(_form, "OnShown", EventArgs.Empty);
             return _services.GetRequiredService<CryptoPortalProcessors>();
         }
 
