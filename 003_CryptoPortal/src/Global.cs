@@ -32,6 +32,13 @@ namespace CryptoPortal
         /// </summary>
         public static X509Certificate2 X509Certificate { get; private set; }
 
+        /// <summary>
+        /// Прокси для HttpClientHandler программы (под Mono обработчик без своего Proxy не читает
+        /// WebRequest.DefaultWebProxy): каждый запрос берет текущий WebRequest.DefaultWebProxy, так что
+        /// прокси, сохраненный в "Параметрах", действует с первого же следующего вызова.
+        /// </summary>
+        public static IWebProxy Proxy { get; } = new CurrentDefaultWebProxy();
+
         public static string ProxyLogin { get; set; } = "";
         public static string ProxyPassword { get; set; } = "";
         public static string SmtpLogin { get; set; } = "";
@@ -111,6 +118,19 @@ namespace CryptoPortal
             if (!string.IsNullOrEmpty(ProxyLogin))
                 proxy.Credentials = new NetworkCredential(ProxyLogin, ProxyPassword, Config.ProxyAddress);
             WebRequest.DefaultWebProxy = proxy;
+        }
+
+        private sealed class CurrentDefaultWebProxy : IWebProxy
+        {
+            public ICredentials Credentials
+            {
+                get => WebRequest.DefaultWebProxy?.Credentials;
+                set => WebRequest.DefaultWebProxy.Credentials = value;
+            }
+
+            public Uri GetProxy(Uri destination) => WebRequest.DefaultWebProxy?.GetProxy(destination) ?? destination;
+
+            public bool IsBypassed(Uri host) => WebRequest.DefaultWebProxy?.IsBypassed(host) ?? true;
         }
     }
 }

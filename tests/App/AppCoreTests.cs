@@ -1,9 +1,11 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Abstractions;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
 using System.Security.Authentication;
 using System.Threading;
 using System.Threading.Tasks;
@@ -23,6 +25,7 @@ using CryptoPortal.Services;
 using CryptoPortal.Tasks;
 using Microsoft.Extensions.DependencyInjection;
 using Pelsalio;
+using Security.Tests.Base;
 using Security.Tests.LogicJobs;
 using Xunit;
 
@@ -213,6 +216,53 @@ namespace Security.Tests.App
             var token = await authorization.GetAccessTokenAsync();
             Assert.NotEqual(token, await authorization.GetAccessTokenAsync());
             Assert.Empty(await photon.ClientsList());
+        }
+
+        [Theory]
+        [InlineData(IdentityProviderType.Photon)]
+        [InlineData(IdentityProviderType.Roox)]
+        public async Task SignInAndApiCallsGoThroughTheProxySavedAfterStart(IdentityProviderType provider)
+        {
+            using (var proxy = new TestHttpServer(anyHost: true))
+            using (var direct = new HttpClient(new HttpClientHandler { UseProxy = false }))
+            {
+                var proxied = new List<string>();
+                proxy.Respond = body =>
+                {
+                    proxied.Add(proxy.Method + " " + proxy.RawUrl);
+                    var request = new HttpRequestMessage(new HttpMethod(proxy.Method), _server.Url + new Uri(proxy.RawUrl).PathAndQuery);
+                    if (body.Length > 0)
+                        request.Content = new ByteArrayContent(body) { Headers = { { "Content-Type", proxy.Headers["Content-Type"] } } };
+                    if (proxy.Headers["Authorization"] != null)
+                        request.Headers.Add("Authorization", proxy.Headers["Authorization"]);
+                    var response = direct.SendAsync(request).Result;
+                    return ((int)response.StatusCode, response.Content.Headers.ContentType?.ToString() ?? "text/plain", response.Content.ReadAsByteArrayAsync().Result);
+                };
+                // Only the proxy knows this host. The services are made before the proxy is saved, as at the program's start.
+                AppCoreSettings.Set("PhotonApi", "http://photon.invalid");
+                AppCoreSettings.Set("RooxIdentityProvider", "http://photon.invalid");
+                var (authorization, photon) = NewServices(provider);
+                Global.Config.UseProxy = true;
+                Global.Config.ProxyHost = "127.0.0.1";
+                Global.Config.ProxyPort = new Uri(proxy.Url).Port;
+                Global.Config.SaveConfigToFile(Global.XmlConfigFullPath);
+                Global.LoadAndInitGlobalConfig(Global.XmlConfigFullPath);
+                try
+                {
+                    Assert.Equal(AppCoreServer.AltCode, await authorization.Login(AppCoreServer.Login, AppCoreServer.Password));
+                    Assert.Empty(await photon.ClientsList());
+                    Assert.Contains(proxied, x => x.StartsWith("POST http://photon.invalid/"));
+                    Assert.Contains(proxied, x => x.StartsWith("GET http://photon.invalid/api/v2/clients"));
+                }
+                finally
+                {
+                    Global.Config.UseProxy = false;
+                    Global.Config.SaveConfigToFile(Global.XmlConfigFullPath);
+                    Global.LoadAndInitGlobalConfig(Global.XmlConfigFullPath);
+                    AppCoreSettings.Set("PhotonApi", _server.Url);
+                    AppCoreSettings.Set("RooxIdentityProvider", _server.Url);
+                }
+            }
         }
 
         [Theory]

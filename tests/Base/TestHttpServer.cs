@@ -9,13 +9,14 @@ using System.Threading.Tasks;
 namespace Security.Tests.Base
 {
     /// <summary>
-    /// HttpListener on 127.0.0.1 (free port): records the last request, answers with Respond.
+    /// HttpListener on 127.0.0.1 (free port): records the last request, answers with Respond. With anyHost it also
+    /// takes requests for other hosts, as a proxy gets them.
     /// </summary>
     internal sealed class TestHttpServer : IDisposable
     {
         private readonly HttpListener _listener = new HttpListener();
 
-        public TestHttpServer()
+        public TestHttpServer(bool anyHost = false)
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -23,7 +24,7 @@ namespace Security.Tests.Base
             probe.Stop();
 
             Url = $"http://127.0.0.1:{port}";
-            _listener.Prefixes.Add(Url + "/");
+            _listener.Prefixes.Add(anyHost ? $"http://*:{port}/" : Url + "/");
             _listener.Start();
             Task.Run(Loop);
         }

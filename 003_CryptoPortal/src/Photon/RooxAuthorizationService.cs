@@ -36,7 +36,7 @@ namespace CryptoPortal.Photon
             // Each login gets its own cookie jar and client, so cookies set by the first response
             // are sent back with the second post and never carry over to another login.
             var cookieContainer = new CookieContainer();
-            var handler = new HttpClientHandler { CookieContainer = cookieContainer };
+            var handler = new HttpClientHandler { CookieContainer = cookieContainer, Proxy = Global.Proxy };
 
             using (var loginClient = new HttpClient(handler))
             {

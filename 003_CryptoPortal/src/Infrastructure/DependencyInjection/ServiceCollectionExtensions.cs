@@ -1,5 +1,6 @@
 using System;
 using System.Configuration;
+using System.Net.Http;
 using System.Reflection;
 using CryptoPortal.EMail;
 using CryptoPortal.Logic;
@@ -46,6 +47,10 @@ namespace CryptoPortal.Infrastructure.DependencyInjection
         public static IServiceCollection AddPhotonApiClients(this IServiceCollection services)
         {
             services.AddTransient<AccessTokenDelegatingHandler>();
+
+            // Every client of the factory (the named one below and the default one that the
+            // authorization services take) goes through the proxy set in Options.
+            services.ConfigureHttpClientDefaults(builder => builder.ConfigurePrimaryHttpMessageHandler(() => new HttpClientHandler { Proxy = Global.Proxy }));
 
             // Every request on this named client goes through AccessTokenDelegatingHandler. The
             // handler is registered as transient so the HTTP client factory can create one per
