@@ -114,6 +114,8 @@ namespace Security.Tests.LogicJobs
         public readonly Dictionary<Guid, string> Declined = new Dictionary<Guid, string>();
         public readonly List<EdtArchive> Sent = new List<EdtArchive>();
         public readonly List<DeclineDto> Declines = new List<DeclineDto>();
+        public readonly Dictionary<string, UserDto> Users = new Dictionary<string, UserDto>();
+        public readonly List<string> UserRequests = new List<string>();
         public readonly ManualResetEventSlim Entered = new ManualResetEventSlim();
         public ManualResetEventSlim Gate;
         public DocumentJobDto Job;
@@ -158,7 +160,13 @@ namespace Security.Tests.LogicJobs
         public Task<UserDto[]> UsersToSendNotificationsList(string currentUserAltCode) => throw new NotSupportedException();
         public Task<Dictionary<string, Sed2OrganizationInfo>> GetAvailableOrganizations() => throw new NotSupportedException();
         public Task UpdateOrganizationsUsers(IReadOnlyCollection<Sed2Organization> organizations) => throw new NotSupportedException();
-        public Task<UserDto> GetUserDto(string id) => throw new NotSupportedException();
+
+        public Task<UserDto> GetUserDto(string id)
+        {
+            UserRequests.Add(id);
+            return Task.FromResult(Users[id]);
+        }
+
         public Task<DeclineDto[]> DeclinesList(DateTime fromDateTime, Guid? lastReceivedDeclineId, int pageSize) =>
             Task.FromResult(Declines.Where(x => x.CreatedAt > fromDateTime).Take(pageSize).ToArray());
     }

@@ -16,6 +16,7 @@ using CryptoPortal.Logic.NewDocumentsSearcher;
 using CryptoPortal.Logic.Services;
 using Pelsalio;
 using Photon.Api.Shared.v2._0.Dtos.Documents;
+using Photon.Api.Shared.v2._0.Dtos.Users;
 using Xunit;
 
 namespace Security.Tests.LogicJobs
@@ -241,10 +242,13 @@ namespace Security.Tests.LogicJobs
         {
             var organization = Organization();
             var user = SpecificUser(organization);
-            var forOrganization = new DocumentRecordDto { Id = Guid.NewGuid(), SenderClientCode = OrgCode, SenderUserId = "ABCD00001099" };
-            var forUser = new DocumentRecordDto { Id = Guid.NewGuid(), SenderClientCode = OrgCode, SenderUserId = UserCode };
-            var unknown = new DocumentRecordDto { Id = Guid.NewGuid(), SenderClientCode = "ZZZZ00001000", SenderUserId = UserCode };
+            // The server sends the sender's user id; the participant is matched by that user's code.
+            var forOrganization = new DocumentRecordDto { Id = Guid.NewGuid(), SenderClientCode = OrgCode, SenderUserId = "u2" };
+            var forUser = new DocumentRecordDto { Id = Guid.NewGuid(), SenderClientCode = OrgCode, SenderUserId = "u1" };
+            var unknown = new DocumentRecordDto { Id = Guid.NewGuid(), SenderClientCode = "ZZZZ00001000", SenderUserId = "u1" };
             var photon = new FakePhotonService();
+            photon.Users["u1"] = new UserDto { Code = UserCode };
+            photon.Users["u2"] = new UserDto { Code = "ABCD00001099" };
             photon.Batches.Enqueue(new DocumentRecordsBatch { HasMoreDocuments = true, DocumentRecords = new[] { forOrganization, forUser, unknown } });
             photon.Batches.Enqueue(new DocumentRecordsBatch { HasMoreDocuments = true, DocumentRecords = new[] { forUser } });
             var pool = new FakePool<IncomeDocumentInfo>();
@@ -257,6 +261,7 @@ namespace Security.Tests.LogicJobs
             Assert.Same(organization, pool.Queued[0].ClientInteraction);
             Assert.Same(user, pool.Queued[1].ClientInteraction);
             Assert.Equal(unknown.Id.ToString(), Assert.Single(journal.Rows).DocNum);
+            Assert.Equal(new[] { "u2", "u1" }, photon.UserRequests);
         }
 
         [Fact]

@@ -35,6 +35,7 @@ namespace CryptoPortal.Logic.NewDocumentsSearcher
             // Пока документ обрабатывается, он остается непрочитанным и приходит в следующей пачке снова.
             var queuedDocumentIds = new HashSet<Guid>();
             var checkedFolders = new Dictionary<ISed2ClientInteractionEntity, bool>();
+            var userCodes = new Dictionary<string, string>();
             try
             {
                 DocumentRecordsBatch batch;
@@ -51,7 +52,7 @@ namespace CryptoPortal.Logic.NewDocumentsSearcher
                         if (!queuedDocumentIds.Add(documentRecord.Id)) continue;
                         hasNewDocuments = true;
 
-                        var clientInteraction = FindClientInteraction(organizations, documentRecord);
+                        var clientInteraction = await FindClientInteraction(organizations, documentRecord, userCodes);
                         if (clientInteraction == null)
                         {
                             processingJournal.AddJournalRow(LogTypes.Error, DirectionTypes.INCOME, docNum: documentRecord.Id.ToString(),
@@ -79,13 +80,18 @@ namespace CryptoPortal.Logic.NewDocumentsSearcher
 
         /// <summary>
         /// Документ относится к организации отправителя, а если у пользователя-отправителя свои настройки - к нему.
+        /// SenderUserId - id пользователя: его код (альт-код) берется с сервера, один раз на id за поиск.
         /// </summary>
-        private static ISed2ClientInteractionEntity FindClientInteraction(IEnumerable<Sed2Organization> organizations, DocumentRecordDto documentRecord)
+        private async Task<ISed2ClientInteractionEntity> FindClientInteraction(IEnumerable<Sed2Organization> organizations, DocumentRecordDto documentRecord,
+            IDictionary<string, string> userCodes)
         {
             var organization = organizations.FirstOrDefault(x => string.Equals(x.Code, documentRecord.SenderClientCode, StringComparison.InvariantCultureIgnoreCase));
-            if (organization == null) return null;
+            if (organization == null || organization.SpecificUsers.Count == 0) return organization;
 
-            return (ISed2ClientInteractionEntity)organization.SpecificUsers.FirstOrDefault(x => string.Equals(x.Code, documentRecord.SenderUserId, StringComparison.InvariantCultureIgnoreCase))
+            if (!userCodes.TryGetValue(documentRecord.SenderUserId, out var userCode))
+                userCodes[documentRecord.SenderUserId] = userCode = (await _photonService.GetUserDto(documentRecord.SenderUserId)).Code;
+
+            return (ISed2ClientInteractionEntity)organization.SpecificUsers.FirstOrDefault(x => string.Equals(x.Code, userCode, StringComparison.InvariantCultureIgnoreCase))
                 ?? organization;
         }
     }
