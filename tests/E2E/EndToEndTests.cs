@@ -34,14 +34,15 @@ namespace Security.Tests.E2E
     /// </summary>
     public sealed class EndToEndFixture : IDisposable
     {
-        public const string OrgCode = "efgh56789000", OrgUserId = "u2";
+        public const string OrgCode = "efgh56789000", OrgUserId = "u2", OrgUserCode = "efgh56789001";
         public readonly string DataFolder = AppCoreTemp.Create();
         public readonly CryptoFixture Certificates = new CryptoFixture();
         private readonly Process _server;
 
         public EndToEndFixture()
         {
-            File.WriteAllText(Path.Combine(DataFolder, "users.json"), $"[{{\"id\":\"u1\",\"login\":\"{AppCoreServer.Login}\",\"password\":\"{AppCoreServer.Password}\",\"altCode\":\"{AppCoreServer.AltCode}\"}}]");
+            File.WriteAllText(Path.Combine(DataFolder, "users.json"), $"[{{\"id\":\"u1\",\"login\":\"{AppCoreServer.Login}\",\"password\":\"{AppCoreServer.Password}\",\"altCode\":\"{AppCoreServer.AltCode}\"}},"
+                + $"{{\"id\":\"{OrgUserId}\",\"login\":\"petrov\",\"password\":\"x\",\"altCode\":\"{OrgUserCode}\"}}]");
             File.WriteAllText(Path.Combine(DataFolder, "clients.json"),
                 $"[{{\"id\":\"{Guid.NewGuid()}\",\"code\":\"{OrgCode}\",\"fullName\":\"ООО Ромашка\",\"shortName\":\"Ромашка\",\"userIds\":[\"{OrgUserId}\"]}}]");
             // Settings first: a failure there leaves no server running (xunit does not dispose a fixture whose constructor threw).
@@ -241,6 +242,10 @@ namespace Security.Tests.E2E
         [Fact]
         public void IncomingDocumentIsSavedMarkedDeliveredAndBrokenOneDeclined()
         {
+            // The sender (user id u2 on the server) is a user with own settings of the participant.
+            var user = Sed2UserWithSpecWorkInfo.CreateInstance(new Sed2User { Code = EndToEndFixture.OrgUserCode, Name = "Петров Пётр Петрович" }, _org.OrganizationInfo);
+            (user.DirReceive, user.DirReceiveSign, user.DirReceiveErr) = (Dir("userIn"), Dir("userInSign"), Dir("userInErr"));
+            _org.AddSpecificUser(user);
             var processors = Start();
             PlaceIncoming("statement.txt", "Выписка");
             PlaceOnServer("broken.edt", new byte[] { 1, 2, 3 });
@@ -248,10 +253,11 @@ namespace Security.Tests.E2E
             RunPass(processors.IncomeProcessor);
             RunPass(processors.IncomeProcessor);
 
-            Assert.Equal(new[] { "statement.txt" }, Files(_org.DirReceive));
-            Assert.Equal(new[] { "statement.txt.sig" }, Files(_org.DirReceiveSign));
-            Assert.Equal(new[] { "broken.edt" }, Files(_org.DirReceiveErr));
-            Assert.Equal(1, JournalCount("Файл получен", "statement.txt"));
+            Assert.Equal(new[] { "statement.txt" }, Files(user.DirReceive));
+            Assert.Equal(new[] { "statement.txt.sig" }, Files(user.DirReceiveSign));
+            Assert.Equal(new[] { "broken.edt" }, Files(user.DirReceiveErr));
+            Assert.Empty(Files(_org.DirReceive));
+            Assert.Equal("Петров Пётр Петрович", Rows("_journal").Single(x => ((string)x["Подробности"]).StartsWith("Файл получен") && (string)x["Файл"] == "statement.txt")["Пользователь"]);
             var states = ServerFile("documents.json").ToDictionary(x => (string)x["fileName"], x => (string)x["state"]);
             Assert.Equal(("Delivered", "Rejected"), (states["statement.txt.edt"], states["broken.edt"]));
             Assert.Contains(ServerFile("declines.json"), x => ((string)x["reason"]).Length > 0);
