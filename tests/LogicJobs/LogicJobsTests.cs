@@ -100,6 +100,8 @@ namespace Security.Tests.LogicJobs
             var content = File.ReadAllBytes(document.FileInfo.FullName);
             Assert.Equal("Отчёт 1.xml", edpData.PackageEd.ed_info.original_file_name);
             Assert.Equal(OrgCode, edpData.PackageEd.parties_info.recipients[0].party_edo.party_code);
+            var sender = edpData.PackageEd.parties_info.sender;
+            Assert.Equal((OrgCode, UserCode, TestCertificate.Value.SerialNumber), (sender.party_edo.party_code, sender.user_edo.user_code, sender.certificate_serial));
             Assert.Equal(content, edpData.SendFile.Data);
             var sig = Assert.Single(edpData.SendFileSig);
             new StandartCryptoAdapter().VerifyDetached(sig.Data, content);

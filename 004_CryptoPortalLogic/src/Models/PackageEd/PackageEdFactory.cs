@@ -8,7 +8,8 @@ using CryptoPortal.Logic.Models.PackageEd.MetaFile;
 namespace CryptoPortal.Logic.Models.PackageEd
 {
     /// <summary>
-    /// Формирует метафайл EDINF.XML исходящего документа по участнику ЭДО и папке, из которой взят файл.
+    /// Формирует метафайл EDINF.XML исходящего документа по отправителю (альт-код и сертификат подписи), участнику ЭДО
+    /// и папке, из которой взят файл.
     /// </summary>
     public sealed class PackageEdFactory : IPackageEdFactory
     {
@@ -20,6 +21,12 @@ namespace CryptoPortal.Logic.Models.PackageEd
                 properties_ed = new PACKAGE_EDProperties_ed { document_type = new PACKAGE_EDProperties_edDocument_type() },
                 parties_info = new PACKAGE_EDParties_info
                 {
+                    sender = new PACKAGE_EDParties_infoSender
+                    {
+                        party_edo = new PACKAGE_EDParties_infoRecipientParty_edo { party_code = senderAltCode.ToCompanyAltCode() },
+                        user_edo = new PACKAGE_EDParties_infoRecipientUser_edo { user_code = senderAltCode },
+                        certificate_serial = senderCertificate?.SerialNumber
+                    },
                     recipients = new[]
                     {
                         new PACKAGE_EDParties_infoRecipient

@@ -81,6 +81,11 @@ namespace CryptoPortal.Logic.Models.PackageEd.MetaFile
 
     public class PACKAGE_EDParties_info
     {
+        /// <summary>
+        /// Отправитель
+        /// </summary>
+        public PACKAGE_EDParties_infoSender sender { get; set; }
+
         [XmlArray("recipients")]
         [XmlArrayItem("recipient")]
         public PACKAGE_EDParties_infoRecipient[] recipients { get; set; }
@@ -90,6 +95,14 @@ namespace CryptoPortal.Logic.Models.PackageEd.MetaFile
     {
         public PACKAGE_EDParties_infoRecipientParty_edo party_edo { get; set; }
         public PACKAGE_EDParties_infoRecipientUser_edo user_edo { get; set; }
+    }
+
+    public class PACKAGE_EDParties_infoSender : PACKAGE_EDParties_infoRecipient
+    {
+        /// <summary>
+        /// Серийный номер сертификата подписи
+        /// </summary>
+        public string certificate_serial { get; set; }
     }
 
     public class PACKAGE_EDParties_infoRecipientParty_edo
