@@ -194,10 +194,13 @@ namespace Security.Tests.LogicJobs
         [InlineData("no-edinf", false, false)]
         [InlineData("bad-signature", false, false)]
         [InlineData("bad-signature", true, true)]
-        public async Task IncomeDocumentProcessor_DeclinesBrokenPackageAndSavesItToErrorFolder(string breakage, bool saveUnverified, bool accepted)
+        public async Task IncomeDocumentProcessor_DeclinesBrokenPackageAndSavesItToErrorFolder(string breakage, bool debugMode, bool accepted)
         {
             var (processor, photon, journal, printForms, notifier) = IncomeProcessor();
-            notifier.SaveUnverified = saveUnverified;
+            // The user would keep an unverified document, but is asked only in debug mode.
+            notifier.SaveUnverified = true;
+            var options = IncomeOptions;
+            options.IsRunningInDebugMode = debugMode;
             var organization = Organization();
             var edt = BuildEdt(Document(TempDir.Sub(_root, "out"), "doc.xml", "<v>1</v>", organization)).LastSuccessfulFileProcessingResult;
             var id = Guid.NewGuid();
@@ -205,10 +208,11 @@ namespace Security.Tests.LogicJobs
                 : breakage == "no-edinf" ? Rezip(edt, x => x.Name == "EDINF.XML" ? new CpFileData("other.xml", x.Data) : x)
                 : Rezip(edt, x => x.Name == "doc.xml" ? new CpFileData(x.Name, new byte[] { 9, 9 }) : x);
 
-            var result = await processor.ProcessAsync(journal, null, IncomeOptions,
+            var result = await processor.ProcessAsync(journal, null, options,
                 new IncomeDocumentInfo { DocumentRecord = new DocumentRecordDto { Id = id }, ClientInteraction = organization });
 
             Assert.True(result.HasProcessed);
+            Assert.Equal(debugMode ? 1 : 0, notifier.Offers);
             Assert.Equal(accepted, photon.Delivered.Contains(id));
             Assert.Equal(!accepted, photon.Declined.ContainsKey(id));
             Assert.Equal(accepted ? 1 : 0, Directory.GetFiles(organization.DirReceive).Length);

@@ -62,7 +62,8 @@ namespace CryptoPortal.Logic.DocumentsProcessing
                 if (!string.IsNullOrEmpty(options.CheckIncomeXsdPath))
                     edpData.PackageEd.Serialize().CheckSchemas(options.CheckIncomeXsdPath);
 
-                if (!AreSignaturesValid(edpData) && !_errorNotifier.OfferUnverifiedSignatureSaving())
+                // As on the outgoing side, the user is asked only in debug mode; otherwise the document fails.
+                if (!AreSignaturesValid(edpData) && !(options.IsRunningInDebugMode == true && _errorNotifier.OfferUnverifiedSignatureSaving()))
                     throw new Exception("Подпись файла " + fileName + " не прошла проверку");
                 extLog?.Log("Время проверки подписей файла " + fileName);
 
