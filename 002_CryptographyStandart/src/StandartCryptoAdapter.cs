@@ -501,12 +501,17 @@ namespace CryptographyStandart
 
         private static void Decrypt(EnvelopedCms envelopedCms)
         {
-            // The personal store's certificates are handed over: Mono's Decrypt() closes the store
-            // before reading them and so never finds the recipient.
-            var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
-            store.Open(OpenFlags.ReadOnly);
-            var certificates = new X509Certificate2Collection(store.Certificates);
-            store.Close();
+            // The personal stores' certificates (current user and local machine, where .NET Framework's
+            // Decrypt() looks) are handed over: Mono's Decrypt() closes the store before reading them
+            // and so never finds the recipient.
+            var certificates = new X509Certificate2Collection();
+            foreach (var storeLocation in new[] { StoreLocation.CurrentUser, StoreLocation.LocalMachine })
+            {
+                var store = new X509Store(StoreName.My, storeLocation);
+                store.Open(OpenFlags.ReadOnly);
+                certificates.AddRange(store.Certificates);
+                store.Close();
+            }
             envelopedCms.Decrypt(certificates);
         }
 

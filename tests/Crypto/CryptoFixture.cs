@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using Xunit;
@@ -29,30 +30,31 @@ namespace Security.Tests.Crypto
             Directory.CreateDirectory(Dir);
             var subject = $"/CN=Иванов Иван {Token}/O=ООО Ромашка/L=Москва/ST=77 Москва/C=RU" +
                           "/1.2.643.100.1=1027700132195/1.2.643.3.131.1.1=007707083893/1.2.643.100.3=12345678901";
-            Signer = MakeInStore("signer", subject, "-addext", "extendedKeyUsage=1.3.6.1.5.5.7.3.4,1.2.643.2.2.34.6",
+            Signer = MakeInStore("signer", subject, StoreLocation.CurrentUser, "-addext", "extendedKeyUsage=1.3.6.1.5.5.7.3.4,1.2.643.2.2.34.6",
                 "-addext", "1.2.643.100.111=ASN1:UTF8String:CSP", "-addext", "1.2.643.100.112=ASN1:UTF8String:CA");
             Second = MakeInStore("second", subject);
             Third = MakeInStore("third", $"/CN=Петров Пётр/O=АО Василёк {Token}/C=RU");
         }
 
         /// <summary>
-        /// Make, then certmgr into "My". Mono's store drops a key one of whose CRT numbers is a byte short
+        /// Make, then certmgr into "My" of the location. Mono's store drops a key one of whose CRT numbers is a byte short
         /// (about one key in fifty: "Incomplete private key - missing CRT"); such a key is made anew.
         /// </summary>
-        private X509Certificate2 MakeInStore(string name, string subject, params string[] extra)
+        public X509Certificate2 MakeInStore(string name, string subject, StoreLocation location = StoreLocation.CurrentUser, params string[] extra)
         {
+            var storeArgs = location == StoreLocation.LocalMachine ? new[] { "-m", "My" } : new[] { "My" };
             while (true)
             {
                 var certificate = Make(name, subject, extra);
-                Run("certmgr", "-add", "-c", "My", CrtPath(name));
-                Run("certmgr", "-importKey", "-c", "-p", Password, "My", Path.Combine(Dir, name + ".pfx"));
-                var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+                Run("certmgr", new[] { "-add", "-c" }.Concat(storeArgs).Concat(new[] { CrtPath(name) }).ToArray());
+                Run("certmgr", new[] { "-importKey", "-c", "-p", Password }.Concat(storeArgs).Concat(new[] { Path.Combine(Dir, name + ".pfx") }).ToArray());
+                var store = new X509Store(StoreName.My, location);
                 store.Open(OpenFlags.ReadOnly);
                 var found = store.Certificates.Find(X509FindType.FindByThumbprint, certificate.Thumbprint, false);
                 store.Close();
                 if (found.Count > 0 && found[0].HasPrivateKey)
                     return certificate;
-                Remove(certificate);
+                Remove(certificate, location);
             }
         }
 
@@ -112,16 +114,17 @@ namespace Security.Tests.Crypto
             Directory.Delete(Dir, true);
         }
 
-        private static void Remove(X509Certificate2 certificate)
+        public static void Remove(X509Certificate2 certificate, StoreLocation location = StoreLocation.CurrentUser)
         {
-            var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+            var store = new X509Store(StoreName.My, location);
             store.Open(OpenFlags.ReadWrite);
             store.Remove(certificate);
             store.Close();
             // certmgr keeps each key in a container named by Mono.Security's certificate hash.
             var monoCertificate = Type.GetType("Mono.Security.X509.X509Certificate, Mono.Security, Version=4.0.0.0, Culture=neutral, PublicKeyToken=0738eb9f132ed756");
             var hash = (byte[])monoCertificate.GetProperty("Hash").GetValue(Activator.CreateInstance(monoCertificate, certificate.RawData));
-            var container = new CspParameters { KeyContainerName = BitConverter.ToString(hash).Replace("-", ""), Flags = CspProviderFlags.UseExistingKey };
+            var container = new CspParameters { KeyContainerName = BitConverter.ToString(hash).Replace("-", ""), 
+                Flags = CspProviderFlags.UseExistingKey | (location == StoreLocation.LocalMachine ? CspProviderFlags.UseMachineKeyStore : 0) };
             try
             {
                 using (var key = new RSACryptoServiceProvider(container))

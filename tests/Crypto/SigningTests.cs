@@ -128,6 +128,18 @@ namespace Security.Tests.Crypto
                 adapter.GetRecipients(encrypted).OrderBy(s => s));
             Assert.Equal(_data, adapter.Decrypt(encrypted));
             Assert.Equal(1, reporter.Calls);
+
+            // A recipient whose certificate and key are in the local machine's store.
+            var machine = _fixture.MakeInStore("machine", $"/CN=Сервер {_fixture.Token}/C=RU", StoreLocation.LocalMachine);
+            try
+            {
+                var machineAdapter = new StandartCryptoAdapter { Recipients = { new StandartCertificateStore(StoreName.My, StoreLocation.LocalMachine).FindCertificate(machine.SerialNumber) } };
+                Assert.Equal(_data, machineAdapter.Decrypt(machineAdapter.Encrypt(_data)));
+            }
+            finally
+            {
+                CryptoFixture.Remove(machine, StoreLocation.LocalMachine);
+            }
         }
 
         [Fact]
