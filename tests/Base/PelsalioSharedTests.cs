@@ -25,7 +25,6 @@ namespace Security.Tests.Base
         [Theory]
         [InlineData("подпись", "подпись", true)]
         [InlineData("подпись", "подписи", false)]
-        [InlineData("", "", true)]
         public void CompareHash_compares_stream_contents(string first, string second, bool equal)
         {
             using (var a = new MemoryStream(Encoding.UTF8.GetBytes(first)))

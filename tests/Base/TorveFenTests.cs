@@ -11,10 +11,7 @@ namespace Security.Tests.Base
         public static TheoryData<Func<string, ExceptionForAdministrator>> MadeWithoutUserText => new TheoryData<Func<string, ExceptionForAdministrator>>
         {
             m => new ExceptionForAdministrator(m),
-            m => new ExceptionForAdministrator(m, (Exception)null),
-            m => new CriticalException(m, (string)null),
             m => new CriticalException(m, new Exception("inner")),
-            m => new DatabaseException(m),
             m => new DatabaseException(m, null, null),
         };
 

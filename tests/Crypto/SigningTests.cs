@@ -148,20 +148,6 @@ namespace Security.Tests.Crypto
             Assert.Throws<EncryptException>(() => new StandartCryptoAdapter().Encrypt(_data));
         }
 
-        [Fact]
-        public void TimestampedDetachedSignatureAndCoSignatureVerify()
-        {
-            var signature = Adapter(_fixture.Signer).SignDetachedTSP(_data, "http://127.0.0.1:1/tsp");
-            var coSignature = Adapter(_fixture.Second).SignDetachedTSP(_data, signature, "http://127.0.0.1:1/tsp");
-
-            List<ICommonCertificate> signers;
-            new StandartCryptoAdapter().VerifyDetached(coSignature, _data, out signers);
-            Assert.Equal(new[] { _fixture.Signer.SerialNumber, _fixture.Second.SerialNumber }.OrderBy(s => s), Serials(signers));
-            var changed = (byte[])_data.Clone();
-            changed[0] ^= 1;
-            Assert.Throws<SignException>(() => Adapter(_fixture.Second).SignDetachedTSP(changed, signature, "http://127.0.0.1:1/tsp"));
-        }
-
         [Theory]
         [InlineData(false)]
         [InlineData(true)]

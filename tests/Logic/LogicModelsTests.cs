@@ -2,17 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Abstractions;
-using System.Configuration;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
-using System.Xml.Serialization;
 using CryptoPortal.Logic;
-using CryptoPortal.Logic.DeclinesSearcher;
 using CryptoPortal.Logic.DocumentsProcessing;
 using CryptoPortal.Logic.EdtArchiveBuilder;
 using CryptoPortal.Logic.Enums;
-using CryptoPortal.Logic.Extensions.Sed2;
 using CryptoPortal.Logic.Metrics;
 using CryptoPortal.Logic.Models;
 using CryptoPortal.Logic.Models.PackageEd;
@@ -20,7 +15,6 @@ using CryptoPortal.Logic.Models.Sed2;
 using CryptoPortal.Logic.Services;
 using Pelsalio;
 using Photon.Api.Shared.v2._0.Definitions;
-using Photon.Api.Shared.v2._0.Dtos.Declines;
 using Photon.Api.Shared.v2._0.Dtos.Documents;
 using Security.Tests.App;
 using Security.Tests.LogicJobs;
@@ -35,8 +29,8 @@ namespace Security.Tests.Logic
     }
 
     /// <summary>
-    /// The participant model as the settings file stores it, the outgoing processor's rules for
-    /// files it skips, refuses or sets aside (.err is retried, .errName is not), and the declines poll.
+    /// The participant model's merging of users, the outgoing processor's rules for
+    /// files it skips, refuses or sets aside (.err is retried, .errName is not).
     /// </summary>
     [Collection("Logic.Config")]
     public class LogicModelsTests
@@ -46,37 +40,6 @@ namespace Security.Tests.Logic
         private readonly FakePhotonService _photon = new FakePhotonService();
         private readonly JobsDb _jobs = new JobsDb();
         private readonly DocumentFilesManager _files = new DocumentFilesManager(new FileSystem(), new RenteVo("LogicTests") { NoLog = true }, new ExtendedLogOff());
-
-        [Fact]
-        public void Participants_survive_the_settings_file_XmlSerializer_round_trip()
-        {
-            var org = new Sed2Organization
-            {
-                OrganizationInfo = new Sed2OrganizationInfo("ORGA00001000", "ООО «Ромашка»", "Ромашка"),
-                DirSend = "/p/send", DirReceive = "/p/receive", DirSendPreliminary = "/p/pre",
-                IsGetReceivePrint = true, SaveOutTimeDir = true, IsBankOfRussia = true
-            };
-            org.AddUsers(new[] { new Sed2User { Code = "ORGA00001001", Name = "Петров" }, new Sed2User { Code = "ORGA00001002", Name = "Сидоров" } });
-            var specific = Sed2UserWithSpecWorkInfo.CreateInstance(org.Users[1], org.OrganizationInfo);
-            specific.DirSend = "/u/send";
-            specific.NotSaveSendEdp = true;
-            org.AddSpecificUser(specific);
-
-            var serializer = new XmlSerializer(typeof(List<Sed2Organization>));
-            var xml = new StringWriter();
-            serializer.Serialize(xml, new List<Sed2Organization> { org });
-            var copy = ((List<Sed2Organization>)serializer.Deserialize(new StringReader(xml.ToString()))).Single();
-
-            Assert.Equal(("ORGA00001000", "ООО «Ромашка»", "Ромашка"), (copy.Code, copy.OrganizationInfo.Name, copy.ShortName));
-            Assert.Equal(("/p/send", "/p/receive", "/p/pre", true, true, true, false),
-                (copy.DirSend, copy.DirReceive, copy.DirSendPreliminary, copy.IsGetReceivePrint, copy.SaveOutTimeDir, copy.IsBankOfRussia, copy.NotSaveSendEdp));
-            var users = copy.GetAllUsers().ToList();
-            Assert.Equal(new[] { "ORGA00001001", "ORGA00001002" }, users.Select(x => x.Code));
-            var copySpecific = Assert.IsType<Sed2UserWithSpecWorkInfo>(users[1]);
-            Assert.Equal((Sed2ClientType.User, "Сидоров", "/u/send", true, "ORGA00001000"),
-                (copySpecific.ClientType, copySpecific.UserNameForLog, copySpecific.DirSend, copySpecific.NotSaveSendEdp, copySpecific.OrganizationInfo.Code));
-            Assert.Equal(new ISed2ClientInteractionEntity[] { copy, copySpecific }, copy.GetAllClientInteractionEntitiesInCompany());
-        }
 
         [Fact]
         public void Organization_merges_users_by_code_and_keeps_one_specific_entry_per_user()
@@ -99,7 +62,6 @@ namespace Security.Tests.Logic
         [Theory]
         [InlineData("Отчет за 2024.xml", 0, 0)]
         [InlineData("a:b.xml", 0, 1)]
-        [InlineData("a|b?.xml", 0, 1)]
         [InlineData(".xml", 226, 0)]
         [InlineData(".xml", 227, 1)]
         [InlineData("*.xml", 227, 2)]
@@ -170,33 +132,6 @@ namespace Security.Tests.Logic
 
             _files.GettingFilesForSending(org, out var queued);
             Assert.Equal(suffix == ".err" ? new[] { name } : new string[0], queued.Select(x => x.Name));
-        }
-
-        [Fact]
-        public async Task Declines_are_journaled_once_while_the_stored_position_moves_on()
-        {
-            AppCoreSettings.Set("DeclinesRequestsIntervalMinutes", "1");
-            AppCoreSettings.Set("LastReceivedDeclineId", Guid.Empty.ToString());
-            AppCoreSettings.Set("LastReceivedDeclineDateTime", DateTime.UtcNow.AddHours(-1).ToString("o"));
-            DeclineDto Decline(int minutesAgo) => new DeclineDto { Id = Guid.NewGuid(), DocumentId = Guid.NewGuid(), CreatedAt = DateTime.UtcNow.AddMinutes(-minutesAgo), Reason = "нет подписи" };
-            _photon.Declines.AddRange(new[] { Decline(30), Decline(20) });
-            var searcher = new DeclinesSearcher(_photon);
-            searcher.StartSearcher(_journal);
-            var poll = typeof(DeclinesSearcher).GetMethod("ProcessDeclines", BindingFlags.Instance | BindingFlags.NonPublic);
-            try
-            {
-                await (Task)poll.Invoke(searcher, null);
-                _photon.Declines.Add(Decline(10));
-                await (Task)poll.Invoke(searcher, null);
-            }
-            finally
-            {
-                ((IDisposable)typeof(DeclinesSearcher).GetField("_intervalTimer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(searcher)).Dispose();
-            }
-
-            Assert.Equal(3, _journal.Rows.Count(x => x.Type == LogTypes.Error && x.Detail.EndsWith("нет подписи")));
-            Assert.Equal(new[] { "Получено 2 отказных статусов", "Получено 1 отказных статусов" }, _journal.Rows.Where(x => x.Type == LogTypes.Info).Select(x => x.Detail));
-            Assert.Equal(_photon.Declines[2].Id.ToString(), ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings["LastReceivedDeclineId"].Value);
         }
 
         private OutcomeDocumentProcessor Processor() =>

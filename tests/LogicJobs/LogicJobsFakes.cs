@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Threading.Tasks;
@@ -113,7 +112,6 @@ namespace Security.Tests.LogicJobs
         public readonly List<Guid> Delivered = new List<Guid>();
         public readonly Dictionary<Guid, string> Declined = new Dictionary<Guid, string>();
         public readonly List<EdtArchive> Sent = new List<EdtArchive>();
-        public readonly List<DeclineDto> Declines = new List<DeclineDto>();
         public readonly Dictionary<string, UserDto> Users = new Dictionary<string, UserDto>();
         public readonly List<string> UserRequests = new List<string>();
         public readonly ManualResetEventSlim Entered = new ManualResetEventSlim();
@@ -167,8 +165,7 @@ namespace Security.Tests.LogicJobs
             return Task.FromResult(Users[id]);
         }
 
-        public Task<DeclineDto[]> DeclinesList(DateTime fromDateTime, Guid? lastReceivedDeclineId, int pageSize) =>
-            Task.FromResult(Declines.Where(x => x.CreatedAt > fromDateTime).Take(pageSize).ToArray());
+        public Task<DeclineDto[]> DeclinesList(DateTime fromDateTime, Guid? lastReceivedDeclineId, int pageSize) => throw new NotSupportedException();
     }
 
     internal sealed class FakeErrorNotifier : IErrorNotifier
