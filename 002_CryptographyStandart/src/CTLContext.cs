@@ -31,7 +31,7 @@ namespace CryptographyStandart
                                         [In] IntPtr hCertStore,
                                         [In]  IntPtr pCrlContext,
                                         [In]  uint dwAddDisposition,
-                                        [Out] IntPtr ppStoreContext
+                                        ref IntPtr ppStoreContext
                                         );
 
         public CTLContext(IntPtr Context)
@@ -46,16 +46,19 @@ namespace CryptographyStandart
             // pointer.
             IntPtr pUnknown = new System.IntPtr(0x2);
 
-            // Pinned so the string address stays fixed during the native call; the handle is never
-            // freed, so the string remains pinned.
+            // Pinned so the string address stays fixed during the native call, and freed after it.
             GCHandle pinnedCertPath = GCHandle.Alloc(CTLFile, GCHandleType.Pinned);
             IntPtr pwszCertPath = pinnedCertPath.AddrOfPinnedObject();
-            CryptoAPI.CryptQueryObject(1, // CERT_QUERY_OBJECT_FILE
+            bool found = CryptoAPI.CryptQueryObject(1, // CERT_QUERY_OBJECT_FILE
                 pwszCertPath,
                 4, // CERT_QUERY_CONTENT_FLAG_CTL
                 14, // CERT_QUERY_FORMAT_FLAG_ALL
                 0,
                 IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, new IntPtr(&pUnknown));
+            pinnedCertPath.Free();
+            // A missing file or one that is not a CTL leaves no context to take.
+            if (!found)
+                throw new System.ComponentModel.Win32Exception(Marshal.GetLastWin32Error());
 
             // Takes an independent reference before releasing the one from CryptQueryObject, so
             // this object owns exactly one reference.
@@ -66,9 +69,8 @@ namespace CryptographyStandart
 
         public bool AddToStore(X509Store Store, uint AddDisposition, ref IntPtr StoreContext)
         {
-            // StoreContext is passed by value, so the native call cannot return a store context
-            // through it.
-            return CertAddCTLContextToStore(Store.StoreHandle, this.hContext, AddDisposition, StoreContext);
+            // The native call writes the added store context into StoreContext.
+            return CertAddCTLContextToStore(Store.StoreHandle, this.hContext, AddDisposition, ref StoreContext);
         }
 
         ~CTLContext()

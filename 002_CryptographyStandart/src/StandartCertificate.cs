@@ -165,7 +165,10 @@ namespace CryptographyStandart
         /// </summary>
         private void LoadKeyUsageExtensions()
         {
+            // Flags and the usage extension of a previously imported certificate are dropped too.
             _extensions.Clear();
+            _OIDs = 0;
+            _enhancedKeyUsageExtension = null;
             var extensionEnumerator = _certificate.Extensions.GetEnumerator();
             X509Extension extension;
             while (extensionEnumerator.MoveNext())

@@ -217,6 +217,7 @@ namespace CryptographyStandart
                     return certificate;
                 }
             }
+            store.Close();
             throw new CryptographyInterface.CertificateStoreException("Личный сертификат CAPICOM не найден.");
         }
 
@@ -334,12 +335,18 @@ namespace CryptographyStandart
         {
             X509Store store = new X509Store(StoreName.Root, storeLocation);
             store.Open(OpenFlags.ReadWrite);
-            // A false result from AddToStore becomes CryptoException.
-            if (!crl.AddToStore(store))
+            try
             {
-                throw new CryptoException("Не удалось загрузить справочник отозванных сертификатов в хранилище.");
+                // A false result from AddToStore becomes CryptoException.
+                if (!crl.AddToStore(store))
+                {
+                    throw new CryptoException("Не удалось загрузить справочник отозванных сертификатов в хранилище.");
+                }
             }
-            store.Close();
+            finally
+            {
+                store.Close();
+            }
         }
     }
 }

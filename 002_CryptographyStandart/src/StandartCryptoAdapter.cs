@@ -188,9 +188,9 @@ namespace CryptographyStandart
             {
                 var signedCms = new SignedCms();
                 signedCms.Decode(dataToVerify);
-                // Passing true checks the signature math only and skips certificate chain
-                // validation, so an untrusted or expired signer still passes.
-                signedCms.CheckSignature(true);
+                // Passing false checks the signature and also validates each signer's certificate
+                // chain, so an untrusted, expired or revoked signer fails.
+                signedCms.CheckSignature(false);
 
                 signersCertificates = new List<ICommonCertificate>(signedCms.SignerInfos.Count);
                 foreach (SignerInfo signer in signedCms.SignerInfos)
@@ -230,7 +230,7 @@ namespace CryptographyStandart
                 // supplied here before decoding the signature.
                 var signedCms = new SignedCms(new ContentInfo(originalData), true);
                 signedCms.Decode(dataToVerify);
-                signedCms.CheckSignature(true);
+                signedCms.CheckSignature(false);
 
                 signersCertificates = new List<ICommonCertificate>(signedCms.SignerInfos.Count);
                 foreach (SignerInfo signer in signedCms.SignerInfos)

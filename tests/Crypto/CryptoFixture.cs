@@ -16,7 +16,8 @@ namespace Security.Tests.Crypto
     /// <summary>
     /// Makes self-signed RSA certificates with openssl and puts them with their keys into the
     /// CurrentUser "My" store (certmgr, as Mono needs); removes them afterwards.
-    /// Signer and Second share one subject; Third has another one.
+    /// Signer and Second share one subject and are trusted roots, as a verified signer must be; Third
+    /// has another subject and is not trusted.
     /// </summary>
     public sealed class CryptoFixture : IDisposable
     {
@@ -29,11 +30,22 @@ namespace Security.Tests.Crypto
         {
             Directory.CreateDirectory(Dir);
             var subject = $"/CN=Иванов Иван {Token}/O=ООО Ромашка/L=Москва/ST=77 Москва/C=RU" +
-                          "/1.2.643.100.1=1027700132195/1.2.643.3.131.1.1=007707083893/1.2.643.100.3=12345678901";
+                          "/1.2.643.100.1=1027700132195/1.2.643.3.131.1.1=007707083893/1.2.643.100.3=12345678901/unstructuredName=portal-1";
             Signer = MakeInStore("signer", subject, StoreLocation.CurrentUser, "-addext", "extendedKeyUsage=1.3.6.1.5.5.7.3.4,1.2.643.2.2.34.6",
                 "-addext", "1.2.643.100.111=ASN1:UTF8String:CSP", "-addext", "1.2.643.100.112=ASN1:UTF8String:CA");
             Second = MakeInStore("second", subject);
             Third = MakeInStore("third", $"/CN=Петров Пётр/O=АО Василёк {Token}/C=RU");
+            Trust(true, Signer, Second);
+        }
+
+        /// <summary>Adds the certificates to the CurrentUser root store, or takes them out.</summary>
+        public static void Trust(bool trusted, params X509Certificate2[] certificates)
+        {
+            var store = new X509Store(StoreName.Root, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadWrite);
+            foreach (var certificate in certificates)
+                if (trusted) store.Add(certificate); else store.Remove(certificate);
+            store.Close();
         }
 
         /// <summary>
@@ -109,6 +121,7 @@ namespace Security.Tests.Crypto
 
         public void Dispose()
         {
+            Trust(false, Signer, Second);
             foreach (var certificate in new[] { Signer, Second, Third })
                 Remove(certificate);
             Directory.Delete(Dir, true);

@@ -87,15 +87,17 @@ namespace Security.Tests.Crypto
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
-        public void ChangedByteFailsWithInvalidSign(bool detached)
+        public void ChangedByteOrUntrustedSignerFailsWithInvalidSign(bool detached)
         {
             var adapter = Adapter(_fixture.Signer);
+            var untrusted = Adapter(_fixture.Third);
             var changed = (byte[])_data.Clone();
             changed[3] ^= 1;
 
             if (detached)
             {
                 Assert.Throws<InvalidSignException>(() => adapter.VerifyDetached(adapter.SignDetached(_data), changed));
+                Assert.Throws<InvalidSignException>(() => untrusted.VerifyDetached(untrusted.SignDetached(_data), _data));
             }
             else
             {
@@ -103,6 +105,7 @@ namespace Security.Tests.Crypto
                 var at = IndexOf(signed, _data);
                 signed[at + 3] ^= 1;
                 Assert.Throws<InvalidSignException>(() => adapter.Verify(signed));
+                Assert.Throws<InvalidSignException>(() => untrusted.Verify(untrusted.Sign(_data)));
             }
         }
 

@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using System.IO.Abstractions;
 using System.Linq;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Threading.Tasks;
 using CryptographyStandart;
@@ -15,13 +16,14 @@ using CryptoPortal.Logic.Models.Sed2;
 using CryptoPortal.Logic.NewDocumentsSearcher;
 using CryptoPortal.Logic.Services;
 using Pelsalio;
+using Security.Tests.Crypto;
 using Photon.Api.Shared.v2._0.Dtos.Documents;
 using Photon.Api.Shared.v2._0.Dtos.Users;
 using Xunit;
 
 namespace Security.Tests.LogicJobs
 {
-    public class LogicJobsTests
+    public class LogicJobsTests : IDisposable
     {
         private const string OrgCode = "ABCD00001000";
         private const string UserCode = "ABCD00001007";
@@ -30,6 +32,11 @@ namespace Security.Tests.LogicJobs
 
         // CanWorkWithOutcomeFolders reads the app setting 'Sed' through SpecDepSettings.
         static LogicJobsTests() => Security.Tests.App.AppCoreSettings.Set("Sed", "1");
+
+        // An incoming signature is checked up to a trusted root: the sender's certificate is one while a test runs.
+        private static readonly X509Certificate2 Sender = new X509Certificate2(TestCertificate.Value.RawData);
+        public LogicJobsTests() => CryptoFixture.Trust(true, Sender);
+        public void Dispose() => CryptoFixture.Trust(false, Sender);
 
         private Sed2Organization Organization(string name = "org")
         {
@@ -194,6 +201,7 @@ namespace Security.Tests.LogicJobs
         [InlineData("no-edinf", false, false)]
         [InlineData("bad-signature", false, false)]
         [InlineData("bad-signature", true, true)]
+        [InlineData("untrusted", false, false)]
         public async Task IncomeDocumentProcessor_DeclinesBrokenPackageAndSavesItToErrorFolder(string breakage, bool debugMode, bool accepted)
         {
             var (processor, photon, journal, printForms, notifier) = IncomeProcessor();
@@ -206,7 +214,9 @@ namespace Security.Tests.LogicJobs
             var id = Guid.NewGuid();
             photon.Edts[id] = breakage == "garbage" ? new byte[] { 1, 2, 3, 4 }
                 : breakage == "no-edinf" ? Rezip(edt, x => x.Name == "EDINF.XML" ? new CpFileData("other.xml", x.Data) : x)
-                : Rezip(edt, x => x.Name == "doc.xml" ? new CpFileData(x.Name, new byte[] { 9, 9 }) : x);
+                : breakage == "untrusted" ? edt : Rezip(edt, x => x.Name == "doc.xml" ? new CpFileData(x.Name, new byte[] { 9, 9 }) : x);
+            if (breakage == "untrusted")
+                CryptoFixture.Trust(false, Sender);
 
             var result = await processor.ProcessAsync(journal, null, options,
                 new IncomeDocumentInfo { DocumentRecord = new DocumentRecordDto { Id = id }, ClientInteraction = organization });
