@@ -93,7 +93,7 @@ namespace CryptographyInterface
 				// serial number; the checked certificate is matched by serial number only.
 				if (ce.Certificate.SerialNumber != CheckedCertificate.SerialNumber)
 				{
-					result.AppendFormat(
+					result.Append(
 						$"Сертификат \"{ce.Certificate.SubjectName}\" с серийным номером " +
 						$"\"{ce.Certificate.SerialNumber}\" из цепочки сертификата неверен по " +
 						$"следующим причинам:\r\n{ce}");

@@ -59,7 +59,7 @@ namespace CryptographyInterface
         /// <summary>
         /// Выделенный сертификат
         /// </summary>
-        private ICommonCertificate SelectedCertificate => FindCertificate(gridView.SelectedRows[0]);
+        private ICommonCertificate SelectedCertificate => gridView.SelectedRows.Count == 0 ? null : FindCertificate(gridView.SelectedRows[0]);
 
         /// <summary>
         /// Показывать по одному сертификату на субъекта
@@ -284,8 +284,8 @@ namespace CryptographyInterface
         private void ShowSelectedCertificate(object sender, EventArgs e)
         {
             // Acts on the first entry of SelectedRows, so only one certificate is opened when
-            // several are selected.
-            SelectedCertificate.Show();
+            // several are selected, and none when no row is selected.
+            SelectedCertificate?.Show();
         }
 
         /// <summary>
@@ -293,7 +293,7 @@ namespace CryptographyInterface
         /// </summary>
         private void CheckCertificate(object sender, EventArgs e)
         {
-            SelectedCertificate.Check().Show();
+            SelectedCertificate?.Check().Show();
         }
 
         /// <summary>
@@ -413,6 +413,7 @@ namespace CryptographyInterface
         /// </summary>
         private void InitializeComponent()
         {
+            components = new Container();
             gridView = new DataGridView();
             isValidColumn = new DataGridViewImageColumn();
             serialNumberColumn = new DataGridViewTextBoxColumn();
@@ -428,12 +429,12 @@ namespace CryptographyInterface
             ValidTo = new DataGridViewTextBoxColumn();
             certificateBindingSource = new BindingSource();
             certificateDataSet = new CertificateDataSet();
-            certificateContextMenu = new ContextMenuStrip();
+            certificateContextMenu = new ContextMenuStrip(components);
             showCertificateMenuITem = new ToolStripMenuItem();
             checkCertificateMenuItem = new ToolStripMenuItem();
             filterTextBox = new TextBox();
             FilterLabel = new Label();
-            filterDelayTimer = new Timer();
+            filterDelayTimer = new Timer(components);
             ((ISupportInitialize)gridView).BeginInit();
             ((ISupportInitialize)certificateBindingSource).BeginInit();
             ((ISupportInitialize)certificateDataSet).BeginInit();

@@ -117,6 +117,7 @@ namespace CryptographyInterface
 			_title = Field("T", subjectRows);
 			_snils = Field("SNILS", subjectRows) ?? Field("СНИЛС", subjectRows) ?? Field("OID.1.2.643.100.3", subjectRows);
 			_email = Field("E", subjectRows);
+			_unstructuredName = Field("unstructuredName", subjectRows) ?? Field("OID.1.2.840.113549.1.9.2", subjectRows);
 		}
 
 		public bool Equals(SubjectName other)
@@ -157,7 +158,7 @@ namespace CryptographyInterface
 					// A value that opens with a quote continues across rows until one ends with a
 					// quote. If the first row already ends with one, the value is complete. The
 					// quotes stay in the result: rows O="A and B" give "A, B" with its quotes.
-					if (row.Substring(i + fieldName.Length + 1, 1) == "\"") // многострочное
+					if (row.Substring(i + fieldName.Length + 1).StartsWith("\"", StringComparison.Ordinal)) // многострочное
 					{
 						result = row.Substring(i + fieldName.Length + 1);
 						if (row.Substring(row.Length - 1, 1) == "\"") // только одна строка

@@ -32,6 +32,7 @@ namespace Security.Tests.Crypto
             Assert.Equal($"Иванов Иван {_fixture.Token}", subject.CommonName);
             Assert.Equal("ООО Ромашка", subject.Organization);
             Assert.Equal("77 Москва", subject.State);
+            Assert.Equal("portal-1", subject.UnstructuredName);
             Assert.Equal(_fixture.Signer.SerialNumber, certificate.SerialNumber);
             Assert.Equal(_fixture.Signer.NotAfter, certificate.ValidTo);
         }
@@ -78,7 +79,7 @@ namespace Security.Tests.Crypto
         [Fact]
         public void CheckNamesFaultyIssuerOfTheChain()
         {
-            var ca = _fixture.Make("ca", "/CN=Test CA " + _fixture.Token, "-addext", "basicConstraints=critical,CA:TRUE",
+            var ca = _fixture.Make("ca", "/CN=Test CA {" + _fixture.Token + "}", "-addext", "basicConstraints=critical,CA:TRUE",
                 "-addext", "keyUsage=keyCertSign,cRLSign");
             var leafPath = Path.Combine(_fixture.Dir, "leaf.crt");
             CryptoFixture.Run("openssl", "req", "-newkey", "rsa:2048", "-nodes", "-subj", "/CN=Leaf", "-keyout", Path.Combine(_fixture.Dir, "leaf.key"),
@@ -91,7 +92,7 @@ namespace Security.Tests.Crypto
                 var text = new StandartCertificate(leafPath).Check(true).ToString();
 
                 Assert.Contains($"с серийным номером \"{ca.SerialNumber}\" из цепочки сертификата неверен", text);
-                Assert.Contains("Test CA " + _fixture.Token, text);
+                Assert.Contains("Test CA {" + _fixture.Token + "}", text);
             });
         }
     }

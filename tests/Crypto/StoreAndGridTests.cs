@@ -101,6 +101,12 @@ namespace Security.Tests.Crypto
 
                 grid.TypeFilter("");
                 Assert.Equal(2, grid.Serials.Length);
+
+                // Open and Check from the menu over a list with no row do nothing.
+                grid.TypeFilter("нет такого " + _fixture.Token);
+                Assert.Empty(grid.Serials);
+                foreach (var item in new[] { "showCertificateMenuITem", "checkCertificateMenuItem" })
+                    ((ToolStripMenuItem)typeof(CertificateGridView).GetField(item, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(grid)).PerformClick();
             }
         }
     }
