@@ -24,8 +24,8 @@ namespace CryptoPortal
 
 
         /// <summary>
-        /// Guarded by _lockObject so only one pass can be running at a time; Stop clears it so a
-        /// later Start is not blocked.
+        /// Guarded by _lockObject so only one pass can be running at a time; a running pass clears
+        /// it when it ends, and Stop clears it only when no pass is running.
         /// </summary>
         private volatile bool _isBusy;
 
@@ -179,7 +179,10 @@ namespace CryptoPortal
 
             lock (_lockObject)
             {
-                _isBusy = false;
+                // A pass still running keeps the flag until its finally, so a Start meanwhile
+                // cannot run a second pass beside it.
+                if (_processorTask == null || _processorTask.IsCompleted)
+                    _isBusy = false;
             }
 
             if (Global.Config.EnableAuto)

@@ -155,6 +155,9 @@ namespace Security.Tests.App
                 {
                     AppDomain.Unload(domain);
                 }
+
+                // The pool was cancelled before it started: Finish ends at once with the cancellation.
+                Assert.True(Task.Run(() => Assert.Throws<OperationCanceledException>(() => pool.Finish())).Wait(TimeSpan.FromSeconds(15)), "Finish blocked");
             }
             finally
             {
@@ -296,6 +299,29 @@ namespace Security.Tests.App
 
         private static DocumentJobsService NewJobsService(IPhotonService photon)
             => new DocumentJobsService(new DocumentJobProcessor(photon, NewFilesManager(), RenteVo.Instance, new ExtendedLogSettings()));
+
+        [Fact]
+        public void PrintFormPoolReportsTheFailureOfEveryWorker()
+        {
+            var journal = new FakeJournal();
+            var ids = new[] { Guid.NewGuid().ToString(), Guid.NewGuid().ToString() };
+            var pool = new PrintFormTasksPool(new FakePhotonService(), NewFilesManager());
+            pool.Start(1, journal, CancellationToken.None);
+            try
+            {
+                // One slot: the second download takes the slot of the first, failed one (no tries left).
+                foreach (var id in ids)
+                    pool.QueueTask(new PrintFormInfo { DocUniqueId = id, FilePath = _dataDirectory, TryCounter = Global.Config.MaxTryGetPrintFormAttempts });
+                pool.Finish();
+            }
+            finally
+            {
+                foreach (var id in ids)
+                    PrintFormsQueueFile.RemoveFromCache(id);
+            }
+
+            Assert.Equal(2, journal.Rows.Count(x => x.Detail.Contains(nameof(NotSupportedException))));
+        }
 
         private static IDocumentFilesManager NewFilesManager() => new DocumentFilesManager(new FileSystem(), RenteVo.Instance, new ExtendedLogSettings());
     }

@@ -113,6 +113,8 @@ namespace Security.Tests.App
                     income.Stop();
                     Assert.Equal("Выполняется остановка потока...", wait.Text);
                     Assert.Equal(ProcessorState.Stopping, income.State);
+                    // A start while the pass is still stopping runs no second pass beside it.
+                    income.Start();
 
                     photon.Gate.Set();
                     WaitFor(() => income.State == ProcessorState.Stopped && wait.Text == string.Empty, "stop after the pass");

@@ -11,9 +11,11 @@ using System.Reflection;
 using System.Threading;
 using CryptoPortal;
 using CryptoPortal.Helpers;
+using CryptoPortal.Logic;
 using CryptoPortal.Logic.DeclinesSearcher;
 using CryptoPortal.Logic.DocumentsProcessing;
 using CryptoPortal.Logic.EdtArchiveBuilder;
+using CryptoPortal.Logic.Exceptions;
 using CryptoPortal.Logic.Models;
 using CryptoPortal.Logic.Models.PackageEd;
 using CryptoPortal.Logic.Models.Sed2;
@@ -290,6 +292,11 @@ namespace Security.Tests.E2E
             documents.Add(JObject.FromObject(new { id, fileName = "order.pdf.edt", senderClientCode = EndToEndFixture.OrgCode, senderUserId = EndToEndFixture.OrgUserId,
                 state = "Delivered", isLoadedInExternalSystem = true, createdAt = DateTime.UtcNow, path = $"incoming/{EndToEndFixture.OrgCode}/{EndToEndFixture.OrgUserId}/order.pdf.edt" }));
             File.WriteAllText(Path.Combine(_fixture.DataFolder, "documents.json"), documents.ToString());
+            // A print-form job still in progress after the allowed polls fails instead of polling on.
+            var polls = ConfigurationManager.AppSettings["MaxInProgressSequentialJobsResponsesCount"];
+            AppCoreSettings.Set("MaxInProgressSequentialJobsResponsesCount", "0");
+            try { Assert.Throws<PrintFormJobExceptions>(() => System.Threading.Tasks.Task.Run(() => _services.GetRequiredService<IPhotonService>().CreatePrintForm(id)).GetAwaiter().GetResult()); }
+            finally { AppCoreSettings.Set("MaxInProgressSequentialJobsResponsesCount", polls); }
             new PrintFormsInfo { PrintForms = { new PrintFormInfo { DocUniqueId = id.ToString(), FilePath = _org.DirReceivePrint } } }.SerializeToXmlFile(PrintFormsQueueFile.FilePath);
             _services.Dispose();
             _services = new ServiceCollection().AddCryptoPortalServices().BuildServiceProvider();

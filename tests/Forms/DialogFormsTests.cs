@@ -163,12 +163,17 @@ namespace Security.Tests.Forms
             Assert.Same(table.Rows[1], dialog.SelectedRow);
         }
 
-        [Fact]
-        public void CancelLeavesNoSelectedRow()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void CancelOrOkOnAnEmptyListLeavesNoSelectedRow(bool emptyList)
         {
             FormSelectRecord dialog = null;
-            var run = DialogRun.Show(() => dialog = new FormSelectRecord(Organizations()),
-                (form, r) => DialogRun.Field<Button>(form, "sbCancel").PerformClick());
+            var table = Organizations();
+            if (emptyList)
+                table.Rows.Clear();
+            var run = DialogRun.Show(() => dialog = new FormSelectRecord(table),
+                (form, r) => DialogRun.Field<Button>(form, emptyList ? "sbOK" : "sbCancel").PerformClick());
 
             Assert.NotEqual(DialogResult.OK, run.Result);
             Assert.Null(dialog.SelectedRow);

@@ -205,7 +205,7 @@ namespace CryptoPortal.Forms
         {
             try
             {
-                var folderBrowser = new FolderBrowserDialog
+                using var folderBrowser = new FolderBrowserDialog
                 {
                     Description = "Выберите базовую директорию",
                     SelectedPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
@@ -386,7 +386,7 @@ namespace CryptoPortal.Forms
                 
             }
 
-            var formSelect = _formsFactory.Create<FormSelectRecord>(table);
+            using var formSelect = _formsFactory.Create<FormSelectRecord>(table);
             if (formSelect.ShowDialog(this) == DialogResult.OK)
             {
                 var selectedRow = formSelect.SelectedRow;
@@ -413,7 +413,7 @@ namespace CryptoPortal.Forms
                 table.Rows.Add(row);
             }
 
-            var formSelect = _formsFactory.Create<FormSelectRecord>(table);
+            using var formSelect = _formsFactory.Create<FormSelectRecord>(table);
             if (formSelect.ShowDialog(this) == DialogResult.OK)
             {
                 var selectedRow = formSelect.SelectedRow;

@@ -33,10 +33,10 @@ namespace CryptoPortal.Forms
         private void SbOK_Click(object sender, EventArgs e)
         {
             // The grid is bound to a DataTable, so its focused row is a DataRowView; callers
-            // receive the underlying DataRow.
+            // receive the underlying DataRow. An empty table has no focused row: no selection.
             var rowView = (DataRowView)gvData.GetFocusedRow();
-            _selectedRow = rowView.Row;
-            DialogResult = DialogResult.OK;
+            _selectedRow = rowView?.Row;
+            DialogResult = _selectedRow == null ? DialogResult.Cancel : DialogResult.OK;
             Close();
         }
 

@@ -219,11 +219,11 @@ namespace CryptoPortal.Photon
 
             var printFormJobId = await CreatePrintFormJob(documentId);
 
-            // Polls with no upper limit: while the job stays InProgress, this call never
-            // completes. The delay between polls is re-read from settings on each wait.
+            // Polls while the job stays InProgress, at most MaxInProgressSequentialJobsResponsesCount
+            // more times. The delay between polls is re-read from settings on each wait.
             var retryPolicy = Policy
                 .HandleResult<PrintFormJobDto>(x => x is null)
-                .WaitAndRetryForeverAsync(x =>
+                .WaitAndRetryAsync(AppSettingsHelper.GetMaxInProgressSequentialJobsResponsesCount(), x =>
                     TimeSpan.FromSeconds(AppSettingsHelper.GetPrintFormJobDelaySeconds()));
 
             var printFormJob = await retryPolicy.ExecuteAsync(async () =>
@@ -234,6 +234,11 @@ namespace CryptoPortal.Photon
                 // including Error, ends the loop.
                 return printFormJobResult.Status == PrintFormJobStatus.InProgress ? null : printFormJobResult;
             });
+
+            if (printFormJob is null)
+            {
+                throw new PrintFormJobExceptions($"Печатная форма документа {documentId} не сформирована за отведенное число опросов.");
+            }
 
             if (printFormJob.Status == PrintFormJobStatus.Error)
             {

@@ -21,6 +21,7 @@ namespace CryptoPortal.Tasks
     private AutoResetEvent _isQueueFinish;
     private bool _queueIsFull;
     private CancellationToken _cancellationToken;
+    private Task _queueTask;
 
     protected Task[] Tasks;
 
@@ -38,13 +39,15 @@ namespace CryptoPortal.Tasks
       }
 
       // All slots are taken, so this blocks until a worker finishes and reuses its slot. WaitAny
-      // also returns faulted tasks, so their exceptions are dropped here.
+      // also returns faulted tasks; SetElementInTask reports their exceptions.
       return Task.WaitAny(Tasks);
     }
 
     private void SetElementInTask(IProcessingJournal processingJournal, T element)
     {
       int taskId = GetFreeTask();
+      if (Tasks[taskId]?.IsFaulted == true)
+        ShowInfoMessage(processingJournal, "Ошибка в задаче обработки документов: " + Tasks[taskId].Exception?.InnerException, LogTypes.Error);
       Tasks[taskId] = Task.Run(async () => await WorkAsync(processingJournal, element), _cancellationToken);
     }
 
@@ -101,7 +104,8 @@ namespace CryptoPortal.Tasks
       // resets it.
       _isQueueFinish = new AutoResetEvent(true);
       Tasks = new Task[poolSize];
-      Task.Factory.StartNew(QueueProcess, processingJournal, cancellationToken);
+      // Started without the token: the loop itself sees a cancellation and signals the finish.
+      _queueTask = Task.Factory.StartNew(QueueProcess, processingJournal);
     }
 
     public virtual void QueueTask(T task)
@@ -118,7 +122,9 @@ namespace CryptoPortal.Tasks
     {
       _queueIsFull = true;
       _queueNextStep.Set();
-      _isQueueFinish.WaitOne();
+      // Returns when the loop signals the end of its workers, or at once if the loop has already
+      // exited, so a stop never blocks on an empty or cancelled pool.
+      WaitHandle.WaitAny(new[] { _isQueueFinish, ((IAsyncResult)_queueTask).AsyncWaitHandle });
       // After a cancelled run, the caller gets OperationCanceledException instead of a normal
       // return.
       _cancellationToken.ThrowIfCancellationRequested();
@@ -127,9 +133,6 @@ namespace CryptoPortal.Tasks
     protected void FinishWithClear()
     {
       _queue.Clear();
-      // Lets the upcoming Finish return even if the loop already exited, so a stop never blocks on
-      // an empty pool.
-      _isQueueFinish.Set();
       Finish();
     }
 
