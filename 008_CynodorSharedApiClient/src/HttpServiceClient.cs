@@ -279,7 +279,9 @@ using System.Net.Http.Formatting;
                             : new StreamContent(stream, bufferSize);
 
                     //create StreamContent for the file in multipart
-                    streamContent.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("multipart/form-data");
+                    // As for a single file, the type follows the extension; an unknown one sets none.
+                    if (new FileExtensionContentTypeProvider().TryGetContentType(fileName, out var contentType))
+                        streamContent.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue(contentType);
                     streamContent.Headers.ContentLength = contentLength;
                     // Duplicate file names are allowed; each becomes its own part.
                     multipartFormContent.Add(streamContent, "files", fileName); //same as Html name parameter

@@ -40,6 +40,13 @@ namespace TorveFen.Exceptions
 
         protected ExceptionForAdministrator(SerializationInfo info, StreamingContext context) : base(info, context)
         {
+            MessageForUser = info.GetString(nameof(MessageForUser));
+        }
+
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue(nameof(MessageForUser), MessageForUser);
         }
     }
 }

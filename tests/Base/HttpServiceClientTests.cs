@@ -94,17 +94,24 @@ namespace Security.Tests.Base
             Answer(200, "{\"Name\":\"ok\",\"Size\":4}");
             var content = new byte[] { 0x50, 0x4B, 3, 4 };
 
-            var result = await _client.UploadFileAsync<Doc>("/upload", new MemoryStream(content), fileName, content.Length);
+            foreach (var field in new[] { "file", "files" })
+            {
+                var result = field == "file"
+                    ? await _client.UploadFileAsync<Doc>("/upload", new MemoryStream(content), fileName, content.Length)
+                    : await _client.UploadFilesAsync<Doc>(HttpMethod.Post, "/upload", null, new[] { (fileName, (Stream)new MemoryStream(content), (long)content.Length) });
 
-            Assert.Equal("ok", result.Name);
-            Assert.Equal("POST", _server.Method);
-            Assert.StartsWith("multipart/form-data", _server.Headers["Content-Type"]);
-            var body = Encoding.GetEncoding(28591).GetString(_server.Body);
-            Assert.Contains("name=file", body);
-            Assert.Contains("filename=" + fileName, body);
-            Assert.Contains(Encoding.GetEncoding(28591).GetString(content), body);
-            if (contentType == null) Assert.DoesNotContain("Content-Type: application", body);
-            else Assert.Contains("Content-Type: " + contentType, body);
+                Assert.Equal("ok", result.Name);
+                Assert.Equal("POST", _server.Method);
+                Assert.StartsWith("multipart/form-data", _server.Headers["Content-Type"]);
+                var body = Encoding.GetEncoding(28591).GetString(_server.Body);
+                Assert.Contains("name=" + field + ";", body);
+                Assert.Contains("filename=" + fileName, body);
+                Assert.Contains(Encoding.GetEncoding(28591).GetString(content), body);
+                // The file part carries the file's own type, or none when the extension is unknown.
+                if (contentType == null) Assert.DoesNotContain("Content-Type: application", body);
+                else Assert.Contains("Content-Type: " + contentType, body);
+                Assert.DoesNotContain("Content-Type: multipart", body);
+            }
         }
 
         [Fact]

@@ -66,12 +66,13 @@ namespace Security.Tests.Base
         }
 
         [Fact]
-        public void Zip_round_trip_keeps_contents_and_drops_folders_from_names()
+        public void Zip_round_trip_keeps_contents_and_folders_in_names()
         {
             var files = new Dictionary<string, byte[]>
             {
                 { "EDINF.XML", Encoding.UTF8.GetBytes("<edinf/>") },
                 { "docs/письмо.txt", Encoding.UTF8.GetBytes("текст") },
+                { "old/письмо.txt", Encoding.UTF8.GetBytes("старый текст") },
             };
 
             // Names go in the OEM code page of the culture (866 on a Russian system).
@@ -81,9 +82,9 @@ namespace Security.Tests.Base
             try { unzipped = ZipHelper.UnzipFile(ZipHelper.ZipFiles(files)); }
             finally { Thread.CurrentThread.CurrentCulture = saved; }
 
-            Assert.Equal(new[] { "EDINF.XML", "письмо.txt" }, unzipped.Keys.OrderBy(k => k, StringComparer.Ordinal));
-            Assert.Equal(files["docs/письмо.txt"], unzipped["письмо.txt"]);
-            Assert.Equal(files["EDINF.XML"], unzipped["EDINF.XML"]);
+            Assert.Equal(files.Keys.OrderBy(k => k, StringComparer.Ordinal), unzipped.Keys.OrderBy(k => k, StringComparer.Ordinal));
+            foreach (var file in files)
+                Assert.Equal(file.Value, unzipped[file.Key]);
         }
 
         public static TheoryData<string, Func<ISingleLocker>> ExclusiveLockers => new TheoryData<string, Func<ISingleLocker>>

@@ -134,6 +134,31 @@ namespace Security.Tests.Logic
             Assert.Equal(suffix == ".err" ? new[] { name } : new string[0], queued.Select(x => x.Name));
         }
 
+        /// <summary>An I/O failure after the rename sets the file aside while the service has not accepted it; after that the job is kept and the file waits for it.</summary>
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public async Task Io_failure_sets_the_file_aside_only_before_the_service_accepts_it(bool accepted)
+        {
+            var org = Organization();
+            var document = Document(org, "doc.txt", "x");
+            if (accepted)
+            {
+                _photon.Job = new DocumentJobDto { Id = 5, DocumentId = Guid.NewGuid(), Status = DocumentJobStatus.Pending };
+                // The archive copy cannot be written: its folder would lie under a file.
+                File.WriteAllText(Path.Combine(_root, "blocker"), "");
+                org.DirSentSign = Path.Combine(_root, "blocker", "sign");
+            }
+            else
+                _photon.SendError = new IOException("Соединение разорвано");
+
+            var result = await Processor().ProcessAsync(_journal, null, Options(), document);
+
+            Assert.True(result.HasProcessed);
+            Assert.Equal(new[] { accepted ? "doc.txt.tmp" : "doc.txt.err" }, Directory.GetFiles(org.DirSend).Select(Path.GetFileName));
+            Assert.Equal(accepted ? new[] { 5L } : new long[0], _jobs.Jobs.Select(x => x.DocumentJobId));
+        }
+
         private OutcomeDocumentProcessor Processor() =>
             new OutcomeDocumentProcessor(new TimeService(), _files, new PackageEdFactory(), new FakeErrorNotifier(), _photon, _jobs,
                 new EdtArchiveBuilder(new SignatureService()), new Telemetry(), new RenteVo("LogicTests") { NoLog = true }, new ExtendedLogOff());

@@ -117,6 +117,7 @@ namespace Security.Tests.LogicJobs
         public readonly ManualResetEventSlim Entered = new ManualResetEventSlim();
         public ManualResetEventSlim Gate;
         public DocumentJobDto Job;
+        public Exception SendError;
         public int BatchRequests;
 
         public Task<DocumentRecordsBatch> GetUnreadDocumentsBatch(IEnumerable<Sed2Organization> sed2Organizations)
@@ -149,7 +150,7 @@ namespace Security.Tests.LogicJobs
         public Task<DocumentJobDto> CreateDocumentJob(EdtArchive edtArchive)
         {
             Sent.Add(edtArchive);
-            return Task.FromResult(Job);
+            return SendError == null ? Task.FromResult(Job) : Task.FromException<DocumentJobDto>(SendError);
         }
 
         public Task<DocumentJobDto> GetDocumentJob(long documentJobId) => throw new NotSupportedException();

@@ -86,6 +86,9 @@ namespace CryptoPortal.Logic.DocumentsProcessing
             // Empty until an archive is built. The debug offer to save the package checks its
             // length, so a failure before building offers nothing.
             var edtArchive = Array.Empty<byte>();
+            // Set once the service has accepted the document: from then on the file waits for its
+            // job under the temporary name and is never set aside to be sent again.
+            var isAccepted = false;
 
             extLog?.Log("Начало отправки в Фотон исходящего " + originalFileName);
 
@@ -157,6 +160,7 @@ namespace CryptoPortal.Logic.DocumentsProcessing
                     // so the file goes through SaveFailedOutcomeDocument.
                     throw new Exception(documentJob.Error);
                 }
+                isAccepted = true;
 
                 if (_extendedLogSettings.IsEnabled)
                     _logger.WriteInfo($"Документ принят {ExternalSystem.Name}: '{sendingFileFullName}', JobId={documentJob.Id}, DocumentId={documentJob.DocumentId}");
@@ -165,11 +169,11 @@ namespace CryptoPortal.Logic.DocumentsProcessing
                 // Computed from the temporary path. The rename keeps the file in its source
                 // directory, and that directory decides the interaction type.
                 var sentFileDirectory = CalculateSentFileDirectory(outcomeDocInfo, sendingFileFullName);
-                SaveEdtArchive(outcomeDocInfo, sentFileDirectory, edtArchiveEntity);
 
                 // The file is not moved here. DocumentJobProcessor moves it from
                 // SendingFileFullName to SentFileFullName once the job leaves Pending. The first
-                // status check waits for the configured delay.
+                // status check waits for the configured delay. The job is stored before the
+                // archive copy, so a failing copy does not lose it.
                 await _documentJobsService.AddJobToDbAsync(new DocumentJobInfo
                 {
                     DocumentJobId = documentJob.Id,
@@ -179,6 +183,7 @@ namespace CryptoPortal.Logic.DocumentsProcessing
                     Users = outcomeDocInfo.ClientInteraction.GetRecipientsNames(),
                     NextJobStatusRequestDateTime = DateTime.UtcNow.AddSeconds(AppSettingsHelper.GetDocumentJobDelaySeconds())
                 });
+                SaveEdtArchive(outcomeDocInfo, sentFileDirectory, edtArchiveEntity);
 
                 if (_extendedLogSettings.IsEnabled)
                     _logger.WriteInfo($"Задание {documentJob.Id} сохранено в БД для '{sendingFileFullName}'");
@@ -198,6 +203,10 @@ namespace CryptoPortal.Logic.DocumentsProcessing
                     fileName: outcomeDocInfo.FileInfo.Name,
                     logRecDetail: errorMessage,
                     addToDocJournal: true);
+
+                // A file already taken under its temporary name is set aside like any failed one.
+                if (!isAccepted && sendingFileFullName != originalFileFullName)
+                    _documentFilesManager.SaveFailedOutcomeDocument(outcomeDocInfo.FileInfo.FullName, sendingFileFullName, e);
             }
             catch (Exception exception)
             {
@@ -211,6 +220,10 @@ namespace CryptoPortal.Logic.DocumentsProcessing
                     fileName: outcomeDocInfo.FileInfo.Name,
                     logRecDetail: errorMessage,
                     addToDocJournal: true);
+
+                // A document the service accepted is not sent again: its file stays for its job.
+                if (isAccepted)
+                    return new DocumentProcessingResult { HasProcessed = true, FileName = originalFileFullName };
 
                 // Receives both the original and the temporary path, because the failure may come
                 // before or after the rename.

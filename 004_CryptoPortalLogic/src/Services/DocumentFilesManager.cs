@@ -340,10 +340,11 @@ namespace CryptoPortal.Logic.Services
             // throws.
             var dir = fileName.Substring(0, fileName.LastIndexOfAny(separators)) + "\\";
 
-            var dirLengthToTrim = pathLengthToTrim - dir.Length;
-
             var justFileName = Path.GetFileNameWithoutExtension(fileName);
             var end = currentFileName.Substring(justFileName.Length);
+
+            // Room for the stem: within both limits, with the extension counted in.
+            var dirLengthToTrim = Math.Min(pathLengthToTrim - dir.Length, fileLengthToTrim) - end.Length;
 
             // If the directory alone uses the whole allowance, the name becomes "1" plus the
             // original extension.
@@ -353,7 +354,7 @@ namespace CryptoPortal.Logic.Services
             //Если итоговый путь меньше необходимого, то не обрезаем Длину Имени.
             var result = justFileName;
             // Only the name without extension is cut; for example with a 200-char directory and
-            // limit 241 the stem keeps 41 chars and the extension is kept whole.
+            // limit 241 the stem keeps 41 chars less the extension, which is kept whole.
             if (justFileName.Length >= dirLengthToTrim)
                 result = justFileName.Substring(0, dirLengthToTrim);
 

@@ -64,8 +64,8 @@ namespace Pelsalio.Shared.Zip
         }
 
         /// <summary>
-        /// Keys are entry.Name, which drops the folder part, so same-named files in different
-        /// folders throw on Add. Directory entries come out as empty-named keys.
+        /// Keys are entry.FullName, with the folder part, as ZipFiles takes them. Directory entries
+        /// come out as keys ending in "/" with empty contents.
         /// </summary>
         public static Dictionary<string, byte[]> UnzipFile(
             byte[] zipBytes,
@@ -85,7 +85,7 @@ namespace Pelsalio.Shared.Zip
                     {
                         stream.CopyTo(streamCopy);
 
-                        var fileName = entry.Name;
+                        var fileName = entry.FullName;
                         var fileBytes = streamCopy.ToArray();
 
                         files.Add(fileName, fileBytes);
