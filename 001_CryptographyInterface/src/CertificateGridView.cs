@@ -413,7 +413,6 @@ namespace CryptographyInterface
         /// </summary>
         private void InitializeComponent()
         {
-            components = new Container();
             gridView = new DataGridView();
             isValidColumn = new DataGridViewImageColumn();
             serialNumberColumn = new DataGridViewTextBoxColumn();
@@ -429,12 +428,12 @@ namespace CryptographyInterface
             ValidTo = new DataGridViewTextBoxColumn();
             certificateBindingSource = new BindingSource();
             certificateDataSet = new CertificateDataSet();
-            certificateContextMenu = new ContextMenuStrip(components);
+            certificateContextMenu = new ContextMenuStrip();
             showCertificateMenuITem = new ToolStripMenuItem();
             checkCertificateMenuItem = new ToolStripMenuItem();
             filterTextBox = new TextBox();
             FilterLabel = new Label();
-            filterDelayTimer = new Timer(components);
+            filterDelayTimer = new Timer();
             ((ISupportInitialize)gridView).BeginInit();
             ((ISupportInitialize)certificateBindingSource).BeginInit();
             ((ISupportInitialize)certificateDataSet).BeginInit();

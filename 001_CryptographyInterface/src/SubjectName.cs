@@ -158,7 +158,7 @@ namespace CryptographyInterface
 					// A value that opens with a quote continues across rows until one ends with a
 					// quote. If the first row already ends with one, the value is complete. The
 					// quotes stay in the result: rows O="A and B" give "A, B" with its quotes.
-					if (row.Substring(i + fieldName.Length + 1).StartsWith("\"", StringComparison.Ordinal)) // многострочное
+					if (row.Substring(i + fieldName.Length + 1, 1) == "\"") // многострочное
 					{
 						result = row.Substring(i + fieldName.Length + 1);
 						if (row.Substring(row.Length - 1, 1) == "\"") // только одна строка

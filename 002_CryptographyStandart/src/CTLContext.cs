@@ -46,7 +46,8 @@ namespace CryptographyStandart
             // pointer.
             IntPtr pUnknown = new System.IntPtr(0x2);
 
-            // Pinned so the string address stays fixed during the native call, and freed after it.
+            // Pinned so the string address stays fixed during the native call; the handle is never
+            // freed, so the string remains pinned.
             GCHandle pinnedCertPath = GCHandle.Alloc(CTLFile, GCHandleType.Pinned);
             IntPtr pwszCertPath = pinnedCertPath.AddrOfPinnedObject();
             bool found = CryptoAPI.CryptQueryObject(1, // CERT_QUERY_OBJECT_FILE
@@ -55,7 +56,6 @@ namespace CryptographyStandart
                 14, // CERT_QUERY_FORMAT_FLAG_ALL
                 0,
                 IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, new IntPtr(&pUnknown));
-            pinnedCertPath.Free();
             // A missing file or one that is not a CTL leaves no context to take.
             if (!found)
                 throw new System.ComponentModel.Win32Exception(Marshal.GetLastWin32Error());

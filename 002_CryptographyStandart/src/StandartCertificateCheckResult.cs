@@ -26,7 +26,7 @@ namespace CryptographyStandart
         {
             // Revocation is checked for every element except the root. Offline mode uses only
             // cached revocation data. Online mode may wait up to 30 seconds per URL retrieval.
-            using X509Chain chain = new X509Chain
+            X509Chain chain = new X509Chain
             {
                 ChainPolicy =
                 {

@@ -217,7 +217,6 @@ namespace CryptographyStandart
                     return certificate;
                 }
             }
-            store.Close();
             throw new CryptographyInterface.CertificateStoreException("Личный сертификат CAPICOM не найден.");
         }
 
@@ -335,18 +334,12 @@ namespace CryptographyStandart
         {
             X509Store store = new X509Store(StoreName.Root, storeLocation);
             store.Open(OpenFlags.ReadWrite);
-            try
+            // A false result from AddToStore becomes CryptoException.
+            if (!crl.AddToStore(store))
             {
-                // A false result from AddToStore becomes CryptoException.
-                if (!crl.AddToStore(store))
-                {
-                    throw new CryptoException("Не удалось загрузить справочник отозванных сертификатов в хранилище.");
-                }
+                throw new CryptoException("Не удалось загрузить справочник отозванных сертификатов в хранилище.");
             }
-            finally
-            {
-                store.Close();
-            }
+            store.Close();
         }
     }
 }

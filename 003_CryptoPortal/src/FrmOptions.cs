@@ -129,7 +129,8 @@ namespace CryptoPortal
         /// <summary>
         /// Returns true if any control differs from the loaded settings. Proxy and SMTP login and
         /// password are compared with the plain Global copies, not with the encoded credentials.
-        /// The certificate subject is not compared, so changing only it does not count as a change.
+        /// The SMTP login and password and the certificate subject are not compared, so changing
+        /// only those does not count as a change.
         /// </summary>
         private bool IsConfigFormChanged()
         {
@@ -159,8 +160,6 @@ namespace CryptoPortal
                 && Global.Config.SmtpAddress == teSMTPAdress.Text
                 && Global.Config.SmtpPort == Convert.ToInt32(seSMTPPort.EditValue)
                 && Global.Config.SmtpNeedAuth == SMTP_needAuth.Checked
-                && Global.SmtpLogin == SMTP_Login.Text
-                && Global.SmtpPassword == SMTP_Password.Text
                 && Global.Config.MailFrom == teMailFrom.Text
                 && Global.Config.MailTo == teMailTo.Text)
             {

@@ -92,12 +92,11 @@ namespace CryptoPortal.Logic.Extensions.Sed2
         {
             if (!string.IsNullOrEmpty(dirName) && !new DirectoryInfo(dirName).Exists)
                 throw new Exception($"Не найдена директория {dirName}.");
-            DirectoryInfo newDir = null;
             try
             {
                 const string testingAccessFileName = "testingAccess.txt";
                 var newNameDir = Path.Combine(dirName, Guid.NewGuid().ToString());
-                newDir = new DirectoryInfo(newNameDir);
+                var newDir = new DirectoryInfo(newNameDir);
                 newDir.Create();
                 var f = Path.Combine(newNameDir, testingAccessFileName);
                 File.WriteAllBytes(f, new byte[] { 23, 43, 12, 12, 32, 32, 53, 43 });
@@ -106,8 +105,6 @@ namespace CryptoPortal.Logic.Extensions.Sed2
             }
             catch (Exception)
             {
-                // The test folder goes with what was written into it; one that cannot be removed stays.
-                try { newDir?.Delete(true); } catch (Exception) { }
                 throw new Exception($"Нет доступа к директории {dirName}.");
             }
         }
