@@ -183,13 +183,13 @@ namespace CryptographyInterface
             this.refreshMenuItem});
 			this.storesContextMenu.Name = "storesContextMenu";
 			this.storesContextMenu.Size = new System.Drawing.Size(153, 48);
+			this.storesContextMenu.Click += new System.EventHandler(this.RefreshCurrentStore);
 			// 
 			// refreshMenuItem
 			// 
 			this.refreshMenuItem.Name = "refreshMenuItem";
 			this.refreshMenuItem.Size = new System.Drawing.Size(152, 22);
 			this.refreshMenuItem.Text = "Обновить";
-			this.refreshMenuItem.Click += new System.EventHandler(this.RefreshCurrentStore);
 			// 
 			// CertificateStoreManager
 			// 
