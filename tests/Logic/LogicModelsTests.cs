@@ -140,6 +140,7 @@ namespace Security.Tests.Logic
         [InlineData(true)]
         public async Task Io_failure_sets_the_file_aside_only_before_the_service_accepts_it(bool accepted)
         {
+            AppCoreSettings.Set("GettingDocumentJobDelaySeconds", "30");
             var org = Organization();
             var document = Document(org, "doc.txt", "x");
             if (accepted)
