@@ -348,8 +348,8 @@ namespace CryptographyStandart
                     if (coSign)
                     {
                         signedCms.Decode(detachedSign);
-                        // Chain validation is skipped here too; the existing signature is only
-                        // checked cryptographically before another is added.
+                        // Chain validation is skipped here, unlike in Verify; the existing signature
+                        // is only checked cryptographically before another is added.
                         signedCms.CheckSignature(true);
                     }
                 }
