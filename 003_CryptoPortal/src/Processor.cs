@@ -24,8 +24,8 @@ namespace CryptoPortal
 
 
         /// <summary>
-        /// Guarded by _lockObject so only one pass can be running at a time; a running pass clears
-        /// it when it ends, and Stop clears it only when no pass is running.
+        /// Guarded by _lockObject so only one pass can be running at a time; only the pass clears
+        /// it when it ends, so a Start while a stopped pass is still ending is refused.
         /// </summary>
         private volatile bool _isBusy;
 
@@ -175,14 +175,6 @@ namespace CryptoPortal
             {
                 ProcessStopping();
                 State = ProcessorState.Stopping;
-            }
-
-            lock (_lockObject)
-            {
-                // A pass still running keeps the flag until its finally, so a Start meanwhile
-                // cannot run a second pass beside it.
-                if (_processorTask == null || _processorTask.IsCompleted)
-                    _isBusy = false;
             }
 
             if (Global.Config.EnableAuto)

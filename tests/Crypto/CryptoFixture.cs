@@ -35,17 +35,7 @@ namespace Security.Tests.Crypto
                 "-addext", "1.2.643.100.111=ASN1:UTF8String:CSP", "-addext", "1.2.643.100.112=ASN1:UTF8String:CA");
             Second = MakeInStore("second", subject);
             Third = MakeInStore("third", $"/CN=Петров Пётр/O=АО Василёк {Token}/C=RU");
-            Trust(true, Signer, Second);
-        }
-
-        /// <summary>Adds the certificates to the CurrentUser root store, or takes them out.</summary>
-        public static void Trust(bool trusted, params X509Certificate2[] certificates)
-        {
-            var store = new X509Store(StoreName.Root, StoreLocation.CurrentUser);
-            store.Open(OpenFlags.ReadWrite);
-            foreach (var certificate in certificates)
-                if (trusted) store.Add(certificate); else store.Remove(certificate);
-            store.Close();
+            SetInStore(StoreName.Root, true, Signer, Second);
         }
 
         /// <summary>
@@ -87,20 +77,25 @@ namespace Security.Tests.Crypto
         /// <summary>Adds the certificate to a CurrentUser store for the length of the action.</summary>
         public static void WithStore(StoreName storeName, X509Certificate2 certificate, Action action)
         {
-            var store = new X509Store(storeName, StoreLocation.CurrentUser);
-            store.Open(OpenFlags.ReadWrite);
-            store.Add(certificate);
-            store.Close();
+            SetInStore(storeName, true, certificate);
             try
             {
                 action();
             }
             finally
             {
-                store.Open(OpenFlags.ReadWrite);
-                store.Remove(certificate);
-                store.Close();
+                SetInStore(storeName, false, certificate);
             }
+        }
+
+        /// <summary>Adds the certificates to a CurrentUser store, or takes them out.</summary>
+        public static void SetInStore(StoreName storeName, bool present, params X509Certificate2[] certificates)
+        {
+            var store = new X509Store(storeName, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadWrite);
+            foreach (var certificate in certificates)
+                if (present) store.Add(certificate); else store.Remove(certificate);
+            store.Close();
         }
 
         public static void Run(string file, params string[] args)
@@ -121,7 +116,7 @@ namespace Security.Tests.Crypto
 
         public void Dispose()
         {
-            Trust(false, Signer, Second);
+            SetInStore(StoreName.Root, false, Signer, Second);
             foreach (var certificate in new[] { Signer, Second, Third })
                 Remove(certificate);
             Directory.Delete(Dir, true);

@@ -35,8 +35,8 @@ namespace Security.Tests.LogicJobs
 
         // An incoming signature is checked up to a trusted root: the sender's certificate is one while a test runs.
         private static readonly X509Certificate2 Sender = new X509Certificate2(TestCertificate.Value.RawData);
-        public LogicJobsTests() => CryptoFixture.Trust(true, Sender);
-        public void Dispose() => CryptoFixture.Trust(false, Sender);
+        public LogicJobsTests() => CryptoFixture.SetInStore(StoreName.Root, true, Sender);
+        public void Dispose() => CryptoFixture.SetInStore(StoreName.Root, false, Sender);
 
         private Sed2Organization Organization(string name = "org")
         {
@@ -216,7 +216,7 @@ namespace Security.Tests.LogicJobs
                 : breakage == "no-edinf" ? Rezip(edt, x => x.Name == "EDINF.XML" ? new CpFileData("other.xml", x.Data) : x)
                 : breakage == "untrusted" ? edt : Rezip(edt, x => x.Name == "doc.xml" ? new CpFileData(x.Name, new byte[] { 9, 9 }) : x);
             if (breakage == "untrusted")
-                CryptoFixture.Trust(false, Sender);
+                CryptoFixture.SetInStore(StoreName.Root, false, Sender);
 
             var result = await processor.ProcessAsync(journal, null, options,
                 new IncomeDocumentInfo { DocumentRecord = new DocumentRecordDto { Id = id }, ClientInteraction = organization });
